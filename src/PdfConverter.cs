@@ -57,7 +57,7 @@ namespace mivoBex
                             doc1.Open();
                             // Every banner and table is fixed at 500 points wide, so all blocks
                             // line up on the page.
-                            PdfPTable table = writeParagraph("Test Execution Report", BaseColor.WHITE, 30, BaseColor.GRAY);
+                            PdfPTable table = writeParagraph("Test Execution Report", BaseColor.White, 30, BaseColor.Gray);
 
                             table.TotalWidth = 500f;
                             table.LockedWidth = true;
@@ -67,7 +67,7 @@ namespace mivoBex
 
 
                             bool fail = false;
-                            PdfPTable table12 = writeParagraph("Test Result Summary", BaseColor.WHITE, 15, BaseColor.GRAY);
+                            PdfPTable table12 = writeParagraph("Test Result Summary", BaseColor.White, 15, BaseColor.Gray);
 
                             table12.TotalWidth = 500f;
                             table12.LockedWidth = true;
@@ -317,7 +317,7 @@ namespace mivoBex
                             doc1.Add(table2);
 
 
-                            PdfPTable tab = writeParagraph("Test Execution Detailed Report", BaseColor.WHITE, 15, BaseColor.GRAY);
+                            PdfPTable tab = writeParagraph("Test Execution Detailed Report", BaseColor.White, 15, BaseColor.Gray);
 
                             tab.TotalWidth = 500f;
                             tab.LockedWidth = true;
@@ -616,9 +616,9 @@ namespace mivoBex
 
                                             for (int i = 0; i < headersScenario1.Length; i++)
                                             {
-                                                Font font = FontFactory.GetFont("Arial", 12, BaseColor.WHITE);
+                                                Font font = FontFactory.GetFont("Arial", 12, BaseColor.White);
                                                 PdfPCell cell = new PdfPCell(new Phrase(new Chunk(headersScenario1[i], font)));
-                                                cell.BackgroundColor = BaseColor.LIGHT_GRAY;
+                                                cell.BackgroundColor = BaseColor.LightGray;
                                                 table2ScenarioTable.AddCell(cell);
                                             }
 
@@ -644,9 +644,9 @@ namespace mivoBex
 
                                             for (int i = 0; i < headers.Length; i++)
                                             {
-                                                Font font = FontFactory.GetFont("Arial", 12, BaseColor.WHITE);
+                                                Font font = FontFactory.GetFont("Arial", 12, BaseColor.White);
                                                 PdfPCell cell = new PdfPCell(new Phrase(new Chunk(headers[i], font)));
-                                                cell.BackgroundColor = BaseColor.LIGHT_GRAY;
+                                                cell.BackgroundColor = BaseColor.LightGray;
                                                 table4.AddCell(cell);
                                             }
 
@@ -689,7 +689,7 @@ namespace mivoBex
                                                 else if (testCaseResult == "Failed")
                                                 {
 
-                                                    Font customFont = FontFactory.GetFont("Arial", 8, BaseColor.RED);
+                                                    Font customFont = FontFactory.GetFont("Arial", 8, BaseColor.Red);
                                                     // Create a new Chunk object with the text and custom font
                                                     Chunk customText = new Chunk("Failed", customFont);
 
@@ -781,7 +781,7 @@ namespace mivoBex
         public static PdfPTable writeParagraph(string text, BaseColor textFontColor, int textSize, BaseColor BgColor)
         {
             PdfPTable tab = new PdfPTable(1);
-            Font font = new Font(Font.FontFamily.HELVETICA, textSize, Font.NORMAL, textFontColor);
+            Font font = new Font(Font.HELVETICA, textSize, Font.NORMAL, textFontColor);
 
             Paragraph paragraph = new Paragraph(new Chunk(text, font));
             paragraph.Alignment = Element.ALIGN_CENTER;
@@ -843,7 +843,7 @@ namespace mivoBex
                             float[] widths2Scenario = new float[] { 500f };
                             table2ScenarioTable.SetWidths(widths2Scenario);
                             PdfPCell scenarioCell = new PdfPCell(new Phrase("Scenario Outline : " + oNode.FirstChild.InnerText));
-                            scenarioCell.BackgroundColor = BaseColor.LIGHT_GRAY;
+                            scenarioCell.BackgroundColor = BaseColor.LightGray;
                             table2ScenarioTable.AddCell(scenarioCell);
 
                             table2ScenarioTable.SpacingAfter = 20f;
@@ -1047,7 +1047,7 @@ namespace mivoBex
                                         using (PdfWriter writer = PdfWriter.GetInstance(doc1, stream))
                                         {
                                             doc1.Open();
-                                            PdfPTable table = writeParagraph("Test Execution Report", BaseColor.WHITE, 30, BaseColor.GRAY);
+                                            PdfPTable table = writeParagraph("Test Execution Report", BaseColor.White, 30, BaseColor.Gray);
 
                                             table.TotalWidth = 500f;
                                             table.LockedWidth = true;
@@ -1056,7 +1056,7 @@ namespace mivoBex
                                             doc1.Add(table);
 
 
-                                            PdfPTable table12 = writeParagraph("Test Result Summary", BaseColor.WHITE, 15, BaseColor.GRAY);
+                                            PdfPTable table12 = writeParagraph("Test Result Summary", BaseColor.White, 15, BaseColor.Gray);
 
                                             table12.TotalWidth = 500f;
                                             table12.LockedWidth = true;
@@ -1189,7 +1189,7 @@ namespace mivoBex
                                             }
 
                                             float[] widths31 = new float[] { 500f };
-                                            PdfPTable tab1 = writeParagraph("Test Execution Detailed Report", BaseColor.WHITE, 15, BaseColor.GRAY);
+                                            PdfPTable tab1 = writeParagraph("Test Execution Detailed Report", BaseColor.White, 15, BaseColor.Gray);
 
                                             tab1.TotalWidth = 500f;
                                             tab1.LockedWidth = true;
@@ -1284,9 +1284,9 @@ namespace mivoBex
 
                                                 for (int i = 0; i < headers.Length; i++)
                                                 {
-                                                    Font font = FontFactory.GetFont("Arial", 12, BaseColor.WHITE);
+                                                    Font font = FontFactory.GetFont("Arial", 12, BaseColor.White);
                                                     PdfPCell cell = new PdfPCell(new Phrase(new Chunk(headers[i], font)));
-                                                    cell.BackgroundColor = BaseColor.LIGHT_GRAY;
+                                                    cell.BackgroundColor = BaseColor.LightGray;
                                                     table2.AddCell(cell);
                                                 }
 
@@ -1315,7 +1315,7 @@ namespace mivoBex
                                                     else if (testCaseResult == "Failed")
                                                     {
 
-                                                        Font customFont = FontFactory.GetFont("Arial", 8, BaseColor.RED);
+                                                        Font customFont = FontFactory.GetFont("Arial", 8, BaseColor.Red);
                                                         // Create a new Chunk object with the text and custom font
                                                         Chunk customText = new Chunk("Failed", customFont);
 
