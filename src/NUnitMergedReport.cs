@@ -207,6 +207,8 @@ namespace mivoBex
                                 // summed into PassedCount, which becomes "totalTests" and the
                                 // divisor for both percentages.
                                 passed = System.Convert.ToInt32(node.Attributes["total"].Value.Trim());
+                                // The start time shown in the report, taken from the run's date and time.
+                                ExecutionDuration = node.Attributes["date"].Value.Trim() + " " + node.Attributes["time"].Value.Trim();
                                 failed = System.Convert.ToInt32(node.Attributes["errors"].Value.Trim());
                                 iCountPage = xmlParserForCount.SelectNodes("//test-suite[@type='Assembly']").Count;
                                 // Succeeded is total minus errors, not-run, ignored and skipped.
@@ -298,6 +300,9 @@ namespace mivoBex
 
 
                                 }
+                                // The report works with pass/fail: NUnit's Success and Error are
+                                // mapped to them, and Failure stays as it is (shown as Pending).
+                                status = status == "Error" ? "fail" : status == "Success" ? "pass" : status;
                                 int randomInt = random.Next(0, 999999);
 
                                 // The value is in 0..999998, zero-padded to six digits, so 42
@@ -322,7 +327,8 @@ namespace mivoBex
                                 // Reading starts at the first line that contains the test-case
                                 // name, ignoring case. It stops at the next line containing "=>"
                                 // once at least one step has been stored. Lines with "=>" are
-                                // never stored, and "->" is stripped from the rest.
+                                // never stored, and "->" is stripped from the rest. The step that
+                                // logged the error carries the test case's stack trace.
                                 foreach (string line in tempTestCases)
                                 {
                                     if (line.ToUpper().Contains(testcaseName.ToUpper()) || isStartRead)
@@ -335,7 +341,7 @@ namespace mivoBex
                                         }
                                         if (!line.Contains("=>"))
                                         {
-                                            dtTestSteps.Rows.Add(id, line.Replace("->", ""), "", "", "", "");
+                                            dtTestSteps.Rows.Add(id, line.Replace("->", ""), "", "", line.Contains("error:") ? stacktrace : "", "");
                                             r++;
                                         }
                                     }
@@ -682,7 +688,7 @@ namespace mivoBex
                 str.AppendLine("<td>" + dtFeatures.Rows[i]["ignored"] + "</td>");
                 str.AppendLine("<td>" + dtFeatures.Rows[i]["skipped"] + "</td>");
 
-                str.AppendLine("<td>" + dtFeatures.Rows[i]["duration"] + "</td>");
+                str.AppendLine("<td>" + dtFeatures.Rows[i]["time"] + "</td>");
                 str.AppendLine("</tr>");
             }
 

@@ -2616,10 +2616,9 @@ namespace mivoBex
             for (int i = 0; i < dtFeatures.Rows.Count; i++)
             {
                 DataView dv = dtTestCases.DefaultView;
-                // Test cases are grouped under a feature by an exact match of the info column
-                // against featureinfo. For NUnit, info is the test-case name, so a feature may
-                // list no rows here.
-                dv.RowFilter = "info = '" + dtFeatures.Rows[i]["featureinfo"] + "'";
+                // Test cases are grouped under a feature when their info column contains
+                // featureinfo. For NUnit, info is the test-case name, which holds the fixture name.
+                dv.RowFilter = "info like '%" + dtFeatures.Rows[i]["featureinfo"] + "%'";
                 DataTable dtCase = dv.ToTable();
                 emailBodyHTML.AppendLine("<h3> Feature: " + dtFeatures.Rows[i]["feature"].ToString() + "</h3>");
                 emailBodyHTML.AppendLine("<table class=\"testEvents\">");

@@ -18,8 +18,13 @@ public class NUnitTests
             $"<test-suite type=\"TestFixture\" name=\"LoginFeature_NUnit\" description=\"Login\" time=\"3.25\"><results>{cases}</results></test-suite></results></test-suite></test-results>";
     }
 
-    static string Log(params string[] names) => string.Concat(names.Select(n =>
-        $"=> Demo.Features.LoginFeature_NUnit.{n}(\"a\",null)\nGiven the user opens {n}\n-> done: Steps.Open() (0.5s)\n"));
+    /// <summary>Writes Results/NAME.xml and the step log Results/NAME.txt beside it; returns the XML's path.</summary>
+    static string WriteRun(Cli cli, string folder, string name, params (string name, string result)[] tests)
+    {
+        cli.Write($"{folder}/Results/{name}.txt", string.Concat(tests.Select(t =>
+            $"=> Demo.Features.LoginFeature_NUnit.{t.name}(\"a\",null)\nGiven the user opens {t.name}\n-> " + (t.result == "Error" ? $"error: step of {t.name} broke\n" : "done: Steps.Open() (0.5s)\n"))));
+        return cli.Write($"{folder}/Results/{name}.xml", Xml(tests));
+    }
 
     [Fact]
     public void SingleReportMailsTheFailureThenTheRecovery()
@@ -27,15 +32,15 @@ public class NUnitTests
         using var cli = new Cli();
         string settings = cli.Settings("run", "<URL>https://www.demoportal.com</URL><EnableSeparateFailureReport>True</EnableSeparateFailureReport><TestStatusForEmailAlert>Passed</TestStatusForEmailAlert>");
         cli.Write("run/ExecutionReport/shot.png", "png");
-        string xml = cli.Write("run/Results/TestResult_1.xml", Xml(("Valid", "Success"), ("Invalid", "Error")));
-        string log = cli.Write("run/Results/TestResult_1.txt", Log("Valid", "Invalid"));
+        string xml = WriteRun(cli, "run", "TestResult_1", ("Valid", "Success"), ("Invalid", "Error"));
         string report = Path.Combine(cli.Dir, "run/report.html");
 
-        cli.Run("NUnit", xml, log, report);
+        cli.Run("NUnit", xml, xml.Replace(".xml", ".txt"), report);
 
         string text = Cli.TextOfFile(report);
         Assert.Contains("Success rate Tests Succeeded Failed Pending Ignored Skipped 50% 2 1 1 0 0 0", text);
         Assert.Contains("Error Summary Test Status Invalid scenario boom in Invalid", text);
+        Assert.Contains("Feature: Login Test Status Duration Valid scenario Passed 1.5 Invalid scenario Failed 1.5", text);
         Assert.Contains("boom in Invalid", Cli.TextOfFile(Path.Combine(cli.Dir, "run/Results/FailureReport_1.html")));
         var mail = Assert.Single(cli.Mails);
         Assert.Equal("Demoportal: Batch execution failed", mail.Subject);
@@ -44,11 +49,53 @@ public class NUnitTests
         Assert.Empty(Directory.GetFiles(Path.Combine(cli.Dir, "run/ExecutionReport")));
         Assert.Contains("<TestStatusForEmailAlert>Failed<", File.ReadAllText(settings));
 
-        xml = cli.Write("run/Results/TestResult_2.xml", Xml(("Valid", "Success"), ("Invalid", "Success")));
-        log = cli.Write("run/Results/TestResult_2.txt", Log("Valid", "Invalid"));
-        cli.Run("NUnit", xml, log, report);
+        xml = WriteRun(cli, "run", "TestResult_2", ("Valid", "Success"), ("Invalid", "Success"));
+        cli.Run("NUnit", xml, xml.Replace(".xml", ".txt"), report);
 
         Assert.Equal(new[] { "Demoportal: Batch execution failed", "Demoportal: Batch execution is back to normal - All test cases Passed" }, cli.Mails.Select(m => m.Subject).Order());
         Assert.Contains("<TestStatusForEmailAlert>Passed<", File.ReadAllText(settings));
+    }
+
+    [Fact]
+    public void SummaryMailsARowPerResultFileAndClearsTheInputs()
+    {
+        using var cli = new Cli();
+        cli.Settings("run", "<URL>https://www.demoportal.com</URL>");
+        cli.Write("run/ExecutionReport/old.html", "report");
+        File.SetLastWriteTime(WriteRun(cli, "run", "Alpha_TestResult", ("Valid", "Success"), ("Invalid", "Error")), DateTime.Now.AddMinutes(-1));
+        WriteRun(cli, "run", "Beta_TestResult", ("Valid", "Success"));
+
+        cli.Run("NUnit", "Summary", Path.Combine(cli.Dir, "run/Results/"), "Portal");
+
+        var mail = Assert.Single(cli.Mails);
+        Assert.Equal("Portal: Test execution report", mail.Subject);
+        Assert.Contains("1 Beta 1 1 0 100% 2 Alpha 2 1 1 50%", Cli.Text(mail.HtmlBody));
+        Assert.Single(Cli.AttachmentNames(mail), name => name.StartsWith("ExecutionReport") && name.EndsWith(".zip"));
+        Assert.Empty(Directory.GetFiles(Path.Combine(cli.Dir, "run/Results")));
+        Assert.Empty(Directory.GetFiles(Path.Combine(cli.Dir, "run/ExecutionReport")));
+    }
+
+    [Fact]
+    public void MergedReportListsEveryFileWithItsFailures()
+    {
+        using var cli = new Cli();
+        cli.Settings("run", "<URL>https://www.demoportal.com</URL>");
+        WriteRun(cli, "run", "Alpha_TestResult", ("Valid", "Success"), ("Invalid", "Error"));
+        WriteRun(cli, "run", "Beta_TestResult", ("Other", "Success"));
+
+        cli.Run("NUnit", "Merged", Path.Combine(cli.Dir, "run/Results/"), "Portal");
+
+        string text = Cli.TextOfFile(Assert.Single(Directory.GetFiles(Path.Combine(cli.Dir, "run/Results"), "MergedReport_*.html")));
+        Assert.Contains("Start Time: 2024-05-14 10:31:07", text);
+        Assert.Contains("Results/Alpha_TestResult.xml 50% 2 1 1 0 0 0 3.25", text);
+        Assert.Contains("Results/Beta_TestResult.xml 100% 1 1 0 0 0 0 3.25", text);
+        Assert.Contains("Error Summary Test Status Invalid scenario at Steps.Invalid() line 7", text);
+        Assert.Contains("Scenario: Invalid scenario tags: tc_Invalid Status: Failed", text);
+        Assert.Contains("error: step of Invalid broke at Steps.Invalid() line 7", text);
+        Assert.Contains("Scenario: Other scenario tags: tc_Other Status: Passed", text);
+        var mail = Assert.Single(cli.Mails);
+        Assert.Equal("Portal: Test Execution Report", mail.Subject);
+        Assert.Contains("Alpha 2 1 1 50%", Cli.Text(mail.HtmlBody));
+        Assert.Contains("Beta 1 1 0 100%", Cli.Text(mail.HtmlBody));
     }
 }
