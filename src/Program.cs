@@ -266,9 +266,9 @@ namespace mivoBex
                         }
                         CreateColumns();
                         // Sikuli uses the same folder layout as Behave but has its own reader and
-                        // HTML builder. CreateColumns leaves out time, message, stacktrace and
-                        // screenshots for SIKULI, and the rows added below match that narrower
-                        // layout.
+                        // HTML builder. CreateColumns leaves out time, stacktrace and screenshots
+                        // for SIKULI and puts message last, and the rows added below match that
+                        // narrower layout.
                         readJsonForSikuli(jsonFolder, txtFile);
                         CreateHTMLReportwithJason();
                     }
@@ -1004,8 +1004,8 @@ namespace mivoBex
                 {
                     string scenario = dtTestCases.Rows[s]["feature"].ToString();
                     string result = dtTestCases.Rows[s]["status"].ToString();
-                    // The time column holds TimeFomatConverter text such as "01m 05s 2000ms".
-                    // ParseDuration takes it back to seconds, with the 4-digit fraction read as
+                    // The time column holds TimeFomatConverter text such as "01m 05s 200ms".
+                    // ParseDuration takes it back to seconds, with the 3-digit fraction read as
                     // whole milliseconds.
                     double timeInSeconds = ParseDuration(dtTestCases.Rows[s]["time"].ToString());
                     // Check whether the feature is already added
@@ -1130,7 +1130,7 @@ namespace mivoBex
             // Every group is optional, so the regex always matches, possibly with an empty match.
             // Text such as "01h02m" yields only the minutes part it can find at the start, and
             // "01h..." yields 0.
-            var match = Regex.Match(input, @"(?:(\d+)m)?\s*(?:(\d+)s)?\s*(?:(\d+)ms)?");
+            var match = Regex.Match(input, @"(?:(\d+)m(?!s))?\s*(?:(\d+)s)?\s*(?:(\d+)ms)?");
             if (match.Success)
             {
                 if (!string.IsNullOrEmpty(match.Groups[1].Value))
@@ -1197,9 +1197,10 @@ namespace mivoBex
                 DirectoryInfo currentDirectory = Directory.GetParent(Path.GetDirectoryName(jsonFolder));
                 string jsonfilepath = Path.Combine(jsonFolder, Path.GetFileName(files[i].Name));
                 string tcjoinedtags = string.Empty;
-                string script = File.ReadAllText(jsonfilepath).ToString();
-                // Stripping the outer brackets turns a single-element JSON array into one object.
-                // A file holding several top-level objects would not parse.
+                string script = File.ReadAllText(jsonfilepath).ToString().Trim();
+                // Stripping the outer brackets (after the white space around them) turns a
+                // single-element JSON array into one object. A file holding several top-level
+                // objects would not parse.
                 script = script.TrimStart('[');
                 script = script.TrimEnd(']');
                 JObject json = JObject.Parse(script);
@@ -1228,7 +1229,7 @@ namespace mivoBex
                             dtTestSteps.Rows.Add(tcnumber, stepNodeData, scenarioStatus);
                         }
 
-                        tcjoinedtags = (test["tags"]).ToString().Trim();
+                        tcjoinedtags = string.Join(",", test["tags"].Values<string>());
                         if (scenarioStatus.ToUpper() == "PASSED")
                             successesscenario.Add(scenario);
                         else if (scenarioStatus.ToUpper() == "FAILED")
@@ -1248,9 +1249,9 @@ namespace mivoBex
                         {
                             string tcID = rnd.Next(0, 999999).ToString("D6");
                             // Seven values fill the SIKULI dtTestCases layout: id, feature,
-                            // Scenario, info, status, navigationid, tags. Here info holds the
-                            // scenario name.
-                            dtTestCases.Rows.Add(tcnumber, s1, "", scenario, scenarioStatus, tcID, tcjoinedtags);
+                            // Scenario, info, status, navigationid, tags. Scenario and info hold
+                            // the scenario name, and "failed" maps to "Error" as in the Behave reader.
+                            dtTestCases.Rows.Add(tcnumber, s1, scenario, scenario, scenarioStatus == "failed" ? "Error" : scenarioStatus, tcID, tcjoinedtags);
                         }
                     }
                 }
@@ -1290,7 +1291,7 @@ namespace mivoBex
         /// <summary>
         /// Turns a TimeSpan string such as "hh:mm:ss" or "hh:mm:ss.fffffff" into a compact label
         /// and leaves out the zero parts. The input needs at least three ':' parts. When there is a
-        /// fraction it needs at least four digits after the dot, or Substring throws.
+        /// fraction it needs at least three digits after the dot, or Substring throws.
         /// </summary>
         public static string TimeFomatConverter(string timeSplitted)
         {
@@ -1298,9 +1299,9 @@ namespace mivoBex
             if (timeOptions[2].Contains("."))
             {
                 string[] timeOptionsvalues = timeOptions[2].Split('.');
-                // Only the first four fraction digits are kept, and they are labelled "ms". For
-                // example, "00:00:01.2345678" becomes "01s 2345ms".
-                timeOptionsvalues[1] = timeOptionsvalues[1].Substring(0, 4);
+                // Only the first three fraction digits are kept, and they are labelled "ms". For
+                // example, "00:00:01.2345678" becomes "01s 234ms".
+                timeOptionsvalues[1] = timeOptionsvalues[1].Substring(0, 3);
                 timeSplitted = timeOptions[0] + "h" + timeOptions[1] + "m" + timeOptionsvalues[0] + "s" + timeOptionsvalues[1] + "ms";
 
                 if (timeOptions[0] == "00")
@@ -1309,7 +1310,7 @@ namespace mivoBex
                     {
                         if (timeOptionsvalues[0] == "00")
                         {
-                            if (timeOptionsvalues[1] == "0000")
+                            if (timeOptionsvalues[1] == "000")
                             {
                                 // An all-zero span with a fraction part is shown as "0 ms".
                                 timeSplitted = "0 ms";
@@ -1319,7 +1320,7 @@ namespace mivoBex
                                 timeSplitted = timeOptionsvalues[1] + "ms ";
                             }
                         }
-                        else if (timeOptionsvalues[1] == "0000")
+                        else if (timeOptionsvalues[1] == "000")
                         {
                             timeSplitted = timeOptionsvalues[0] + "s ";
                         }
@@ -1330,19 +1331,19 @@ namespace mivoBex
                     }
                     else
                     {
-                        if (timeOptionsvalues[0] == "00" && timeOptionsvalues[1] != "0000")
+                        if (timeOptionsvalues[0] == "00" && timeOptionsvalues[1] != "000")
                         {
                             timeSplitted = timeOptions[1] + "m " + timeOptionsvalues[1] + "ms";
                         }
-                        if (timeOptionsvalues[0] != "00" && timeOptionsvalues[1] == "0000")
+                        if (timeOptionsvalues[0] != "00" && timeOptionsvalues[1] == "000")
                         {
                             timeSplitted = timeOptions[1] + "m " + timeOptionsvalues[0] + "s ";
                         }
-                        if (timeOptionsvalues[0] != "00" && timeOptionsvalues[1] != "0000")
+                        if (timeOptionsvalues[0] != "00" && timeOptionsvalues[1] != "000")
                         {
                             timeSplitted = timeOptions[1] + "m " + timeOptionsvalues[0] + "s " + timeOptionsvalues[1] + "ms";
                         }
-                        if (timeOptionsvalues[0] == "00" && timeOptionsvalues[1] == "0000")
+                        if (timeOptionsvalues[0] == "00" && timeOptionsvalues[1] == "000")
                         {
                             timeSplitted = timeOptions[1] + "m ";
                         }
@@ -1353,35 +1354,35 @@ namespace mivoBex
                     // Once hours are non-zero, each of the eight minute/second/fraction
                     // combinations has its own branch. Only one condition can hold, so the order
                     // of these ifs does not matter.
-                    if (timeOptions[1] == "00" && timeOptionsvalues[0] == "00" && timeOptionsvalues[1] == "0000")
+                    if (timeOptions[1] == "00" && timeOptionsvalues[0] == "00" && timeOptionsvalues[1] == "000")
                     {
                         timeSplitted = timeOptions[0] + "h ";
                     }
-                    if (timeOptions[1] == "00" && timeOptionsvalues[0] == "00" && timeOptionsvalues[1] != "0000")
+                    if (timeOptions[1] == "00" && timeOptionsvalues[0] == "00" && timeOptionsvalues[1] != "000")
                     {
                         timeSplitted = timeOptions[0] + "h " + timeOptionsvalues[1] + "ms";
                     }
-                    if (timeOptions[1] == "00" && timeOptionsvalues[0] != "00" && timeOptionsvalues[1] != "0000")
+                    if (timeOptions[1] == "00" && timeOptionsvalues[0] != "00" && timeOptionsvalues[1] != "000")
                     {
                         timeSplitted = timeOptions[0] + "h " + timeOptionsvalues[0] + "s " + timeOptionsvalues[1] + "ms";
                     }
-                    if (timeOptions[1] != "00" && timeOptionsvalues[0] == "00" && timeOptionsvalues[1] != "0000")
+                    if (timeOptions[1] != "00" && timeOptionsvalues[0] == "00" && timeOptionsvalues[1] != "000")
                     {
                         timeSplitted = timeOptions[0] + "h " + timeOptions[1] + "m " + timeOptionsvalues[1] + "ms";
                     }
-                    if (timeOptions[1] == "00" && timeOptionsvalues[0] != "00" && timeOptionsvalues[1] == "0000")
+                    if (timeOptions[1] == "00" && timeOptionsvalues[0] != "00" && timeOptionsvalues[1] == "000")
                     {
                         timeSplitted = timeOptions[0] + "h " + timeOptionsvalues[0] + "s ";
                     }
-                    if (timeOptions[1] != "00" && timeOptionsvalues[0] != "00" && timeOptionsvalues[1] == "0000")
+                    if (timeOptions[1] != "00" && timeOptionsvalues[0] != "00" && timeOptionsvalues[1] == "000")
                     {
                         timeSplitted = timeOptions[0] + "h " + timeOptions[1] + "m " + timeOptionsvalues[0] + "s ";
                     }
-                    if (timeOptions[1] != "00" && timeOptionsvalues[0] == "00" && timeOptionsvalues[1] == "0000")
+                    if (timeOptions[1] != "00" && timeOptionsvalues[0] == "00" && timeOptionsvalues[1] == "000")
                     {
                         timeSplitted = timeOptions[0] + "h " + timeOptions[1] + "m ";
                     }
-                    if (timeOptions[1] != "00" && timeOptionsvalues[0] != "00" && timeOptionsvalues[1] != "0000")
+                    if (timeOptions[1] != "00" && timeOptionsvalues[0] != "00" && timeOptionsvalues[1] != "000")
                     {
                         timeSplitted = timeOptions[0] + "h " + timeOptions[1] + "m " + timeOptionsvalues[0] + "s " + timeOptionsvalues[1] + "ms";
                     }
@@ -1460,6 +1461,11 @@ namespace mivoBex
                 dtTestCases.Columns.Add("message"); dtTestCases.Columns.Add("stacktrace");
             }
             dtTestCases.Columns.Add("navigationid"); dtTestCases.Columns.Add("tags");
+            if (reportFormat.ToUpper() == "SIKULI")
+            {
+                // Last, so the SIKULI rows leave it empty: the Error Summary reads it.
+                dtTestCases.Columns.Add("message");
+            }
 
             dtTestSteps.Columns.Add("id");
             dtTestSteps.Columns.Add("stepinfo"); dtTestSteps.Columns.Add("result");
@@ -2302,7 +2308,7 @@ namespace mivoBex
             // The keys are read in sequence inside one try, so the first missing key leaves it and
             // the rest keep their "na" default. For NUnit, endTime is missing, so even version
             // keys that are present are skipped.
-            try { endtime = dictSummary["endTime"]; ps = dictSummary["platformVersion"]; av = dictSummary["appVersion"]; apkey = dictSummary["platformVersionKey"]; psKey = dictSummary["appVersionKey"]; } catch (Exception) { }
+            try { endtime = dictSummary["endTime"]; ps = dictSummary["platformVersion"]; av = dictSummary["appVersion"]; apkey = dictSummary["appVersionKey"]; psKey = dictSummary["platformVersionKey"]; } catch (Exception) { }
             string osVersion = "";
             string user = "";
             try { osVersion = dictSummary["os-version"]; } catch { }
