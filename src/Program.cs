@@ -315,9 +315,10 @@ namespace mivoBex
                     //for failing condition
                     string SendEmailForFailurePercentage = NUnitMergedReport.GetXMLData(Path.Combine(args[2], "ApplicationSettings.xml"), "SendEmailForFailurePercentage");
                     // The urgent mail is sent in addition to the normal one when the fail
-                    // percentage is strictly above the threshold. sendUrgentMail is static state
-                    // that the mail code reads during the call, so it is reset straight after.
-                    if (SendEmailForFailurePercentage != "" && JUnitSparkReport.failPercent > int.Parse(SendEmailForFailurePercentage))
+                    // percentage is strictly above the threshold; an empty or missing ("False")
+                    // threshold sends none. sendUrgentMail is static state that the mail code
+                    // reads during the call, so it is reset straight after.
+                    if (SendEmailForFailurePercentage != "" && SendEmailForFailurePercentage != "False" && JUnitSparkReport.failPercent > int.Parse(SendEmailForFailurePercentage))
                     {
                         sendUrgentMail = true;
                         JUnitSparkReport.SendEmail(args[2]);
