@@ -592,9 +592,11 @@ namespace mivoBex
                                                             dtTestCaseDetails.Rows.Add(stepObservation, stepOutcome, observation, statusOfTest, "NA");
 
                                                             // The skipped row keeps any observation gathered
-                                                            // before it. The observation is then cleared so that
-                                                            // text does not appear on the next step as well.
+                                                            // before it. The observation is then cleared, and the
+                                                            // status reset, so that neither carries into the next
+                                                            // step.
                                                             observation = "";
+                                                            statusOfTest = "Passed";
                                                             stwrite1 = true;
                                                         }
                                                     }
@@ -921,11 +923,22 @@ namespace mivoBex
                                                                     }
                                                                     else
                                                                     {
-                                                                        // Here a plain message sets "Passed" even if an
-                                                                        // earlier message of the same step failed. The
-                                                                        // status is not reset between steps, so a step with
-                                                                        // no message keeps the previous step's status.
-                                                                        statusOfTest = "Passed";
+                                                                        // A "Failed" set earlier in the same step is kept.
+                                                                        if (statusOfTest != "Failed")
+                                                                            statusOfTest = "Passed";
+                                                                    }
+                                                                }
+                                                            }
+                                                            else if (oNode4.Name == "verification")
+                                                            {
+                                                                foreach (XmlNode oNode5 in oNode4.ChildNodes)
+                                                                {
+                                                                    // A verification result of ERROR or FAIL marks the
+                                                                    // step failed.
+                                                                    if (oNode5.Name == "scriptedVerificationResult" && (oNode5.Attributes["type"].Value.ToString() == "ERROR" || oNode5.Attributes["type"].Value.ToString() == "FAIL"))
+                                                                    {
+                                                                        statusOfTest = "Failed";
+                                                                        break;
                                                                     }
                                                                 }
                                                             }
@@ -936,9 +949,17 @@ namespace mivoBex
                                                     // report: the first word of the prolog with its
                                                     // punctuation removed.
                                                     stepObservation = Regex.Replace(startColumn.Split()[0], "[^0-9a-zA-Z\\ ]+", "");
+                                                    // A step with no message or verification child
+                                                    // defaults to "Passed".
+                                                    if (statusOfTest == "")
+                                                    {
+                                                        statusOfTest = "Passed";
+                                                    }
                                                     dtTestCaseDetails.Rows.Add(stepObservation, startColumn,
 
                                      observation.Replace("Script Error", ""), statusOfTest, scenarioInputFile);
+                                                    // Each step starts as passed.
+                                                    statusOfTest = "Passed";
                                                     scenarioInputFile = "";
                                                     observation = "";
                                                     stwrite1 = true;
@@ -991,6 +1012,7 @@ namespace mivoBex
                                                 // attempted for them.
                                                 dtTestCaseDetails.Rows.Add(stepObservation, startColumn, observation, statusOfTest, "NA");
                                                 observation = "";
+                                                statusOfTest = "Passed";
                                                 stwrite1 = true;
                                             }
                                         }
@@ -1195,7 +1217,6 @@ namespace mivoBex
                                             tab1.LockedWidth = true;
                                             tab1.SetWidths(widths31);
                                             tab1.SpacingBefore = 20f;
-                                            doc1.Add(tab1);
 
                                             // The summary counts are rebuilt from this outline's
                                             // rows only. The file counts as one test case, which
@@ -1261,9 +1282,11 @@ namespace mivoBex
                                                 table1.AddCell(manualStepsCountScenario.ToString());
 
                                                 doc1.Add(table1);
+                                                // The detailed banner follows the summary table.
+                                                doc1.Add(tab1);
 
-                                                // The scenario heading comes after the summary, just
-                                                // before the step table.
+                                                // The scenario heading comes after the detailed
+                                                // banner, just before the step table.
                                                 doc1.Add(table2ScenarioTable);
 
                                                 PdfPTable table2 = null;
@@ -1502,7 +1525,8 @@ namespace mivoBex
                     }
 
                     string scenarioInputFile = "";
-                    string statusOfScenario = "";
+                    // Each step starts as passed.
+                    string statusOfScenario = "Passed";
                     foreach (XmlNode oNode in doc.SelectNodes("//*[@type='scenariooutline']"))
                     {
 
@@ -1621,12 +1645,10 @@ namespace mivoBex
                                                         }
 
                                                         stepObservation = Regex.Replace(startColumn.Split()[0], "[^0-9a-zA-Z\\ ]+", "");
-                                                        // The row uses statusOfScenario, which carries over
-                                                        // from the previous step when this step has no
-                                                        // message or verification.
                                                         dtTestCaseDetails.Rows.Add(stepObservation, startColumn,
 
                                          observation.Replace("Script Error", ""), statusOfScenario, scenarioInputFile);
+                                                        statusOfScenario = "Passed";
                                                         scenarioInputFile = "";
                                                         observation = "";
                                                         stwrite1 = true;
@@ -1670,6 +1692,8 @@ namespace mivoBex
                                                     startColumn = oNode3.FirstChild.InnerText;
 
                                                     scenarioInputFile = "";
+                                                    dtTestCaseDetails.Rows.Add("", startColumn, observation, statusOfScenario, "");
+                                                    statusOfScenario = "Passed";
                                                     observation = "";
                                                     stwrite1 = true;
                                                 }
