@@ -50,9 +50,8 @@ namespace mivoBex
         public static List<string> scenarioOutlines = new List<string>();
         public static List<string> failedReasons = new List<string>();
         /// <summary>
-        /// Maps a scenario outline name to its first error text. Dictionary.Add throws if the same
-        /// outline name is added twice, so an outline that fails twice in the log being read raises
-        /// an exception.
+        /// Maps a scenario outline name to its first error text. A later error of the same outline
+        /// (another example row) is not added.
         /// </summary>
         public static Dictionary<string, string> ScinarioAndError = new Dictionary<string, string>();
         /// <summary>
@@ -137,6 +136,9 @@ namespace mivoBex
                         }
                         else if (line.Trim().Contains("Log Warning:"))
                         {
+                            // A warning makes the step a Warning unless it already failed.
+                            if (step_status != "Fail")
+                                step_status = "Warning";
                             dtScinarioLogs.Rows.Add(dtSteps.Rows[i1][0].ToString(), j, line.Trim().Replace("Log Warning:", "") + ". ", "Warning");
                         }
                         else if (line.Trim().Contains("Log Picture:"))
@@ -216,6 +218,17 @@ namespace mivoBex
                         }
                         i++;
 
+                    }
+                    // When/And lines still gathered at a scenario's last line close there as a
+                    // row of their own, so they do not carry into the next scenario.
+                    if (sbGiven.Length > 0 && (i1 == dtSteps.Rows.Count - 1 || dtSteps.Rows[i1 + 1][0].ToString() != dtSteps.Rows[i1][0].ToString()))
+                    {
+                        dtSummary.Rows.Add(dtSteps.Rows[i1][0].ToString(), sbGiven.ToString(), "", "", dtSteps.Rows[i1]["Tags"], step_status, stepScreenshots.ToString(), j);
+                        step_status = "Pass";
+                        sbGiven = new StringBuilder();
+                        stepScreenshots = new StringBuilder();
+                        i = 0;
+                        j++;
                     }
                 }
                 #region "DevReport1"
@@ -976,8 +989,7 @@ namespace mivoBex
                 if (!line.Equals(""))
                 {
                     // Remembers the last Given/When/Then step text. It is put in front of an error
-                    // that follows an outline whose name does not itself start with a step
-                    // keyword.
+                    // line whose own first piece does not start with a step keyword.
                     if (line.StartsWith("Given") || line.StartsWith("When") || line.StartsWith("Then"))
                     {
                         currentStep = line.Split(new char[] { '|', '|' }, StringSplitOptions.RemoveEmptyEntries)[0];
@@ -1058,11 +1070,11 @@ namespace mivoBex
                                 }
 
                             }
-                            if (!(message.StartsWith("Given") || message.StartsWith("When") || message.StartsWith("Then")))
+                            if (!(originalReason.StartsWith("Given") || originalReason.StartsWith("When") || originalReason.StartsWith("Then")))
                             {
                                 originalReason = currentStep + originalReason;
                             }
-                            ScinarioAndError.Add(message, originalReason);
+                            ScinarioAndError.TryAdd(message, originalReason);
                             next = 0;
                         }
                     }
@@ -1460,7 +1472,8 @@ namespace mivoBex
                 string trimmedLine = line.Trim();
                 if (trimmedLine.StartsWith("@"))
                 {
-                    tags.Add(line.Replace("@", ""));
+                    // Each tag on the line counts on its own: "@Priority2 @checkout" gives two.
+                    tags.AddRange(trimmedLine.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(tag => tag.Replace("@", "")));
                 }
                 if (trimmedLine.StartsWith("Scenario Outline:"))
                 {
