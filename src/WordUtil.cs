@@ -1528,9 +1528,9 @@ namespace mivoBex
         }
 
         /// <summary>
-        /// Builds the JSON batch payload from the tables stored by the last BatchRunDetails call.
-        /// Reading project_id, user_id or user_name throws KeyNotFoundException, because
-        /// BatchRunDetails never adds those keys.
+        /// Builds the JSON batch payload from the tables stored by the last BatchRunDetails call,
+        /// with project_id, user_id and user_name from the dashboard token, and posts it to the
+        /// token's base_url.
         /// </summary>
         public static void createPayload()
         {
@@ -1549,6 +1549,9 @@ namespace mivoBex
                 return;
             }
 
+            // The token is the dashboard's JWT: its middle part is the base64url-encoded JSON payload.
+            TokenInfo tokenInfo = JsonConvert.DeserializeObject<TokenInfo>(Encoding.UTF8.GetString(System.Buffers.Text.Base64Url.DecodeFromChars(ReadApplicationSettings().Split('.')[1])));
+
             var finalPayload = new
             {
                 execution_end_time = batchData["execution_end_time"],
@@ -1561,9 +1564,9 @@ namespace mivoBex
                 file_name = batchData["file_name"],
                 ip_address = batchData["ip_address"],
                 machine_name = batchData["machine_name"],
-                project_id = batchData["project_id"],
-                user_id = batchData["user_id"],
-                user_name = batchData["user_name"],
+                project_id = tokenInfo.project_id,
+                user_id = tokenInfo.user_id,
+                user_name = tokenInfo.user_name,
                 total_scenarios = batchData["total_scenarios"],
                 execution_result = batchData["execution_result"]
             };
@@ -1571,7 +1574,7 @@ namespace mivoBex
             // Serialize the final payload to JSON
             string jsonPayload = JsonConvert.SerializeObject(new { batch_executions = new[] { finalPayload } }, Formatting.Indented);
 
-            webClientAPI(jsonPayload);
+            webClientAPI(jsonPayload, tokenInfo.base_url);
         }
 
 
@@ -1631,14 +1634,14 @@ namespace mivoBex
 
 
         /// <summary>
-        /// Only sets the JSON content type. No request is sent with jsonpayload.
+        /// POSTs jsonpayload to url as JSON and writes the server's answer to the console.
         /// </summary>
-        public static void webClientAPI(string jsonpayload)
+        public static void webClientAPI(string jsonpayload, string url)
         {
             using (WebClient client = new WebClient())
             {
                 client.Headers[HttpRequestHeader.ContentType] = "application/json";
-
+                Console.WriteLine(client.UploadString(url, "POST", jsonpayload));
 
             }
         }

@@ -1,3 +1,8 @@
+using System.Buffers.Text;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
 using Xunit;
 
 namespace mivoBex.Tests;
@@ -68,5 +73,51 @@ public class WordTests
         Assert.Contains("1 Priority2 3 1 2 33%", text);
         Assert.Contains("Failure summary:", text);
         Assert.EndsWith("1 Priority2 TC02-Pay When the user pays|| Log Error: card declined ", text);
+    }
+
+    [Fact]
+    public void DashboardReceivesTheBatchWithTheTokensIds()
+    {
+        using var cli = new Cli();
+        string log = cli.Write("logs/Demo_run1.txt",
+            Scenario("@login", "TC01-Login", "Given the user opens the app", "Then the home page shows") +
+            Scenario("@pay", "TC02-Pay", "Given the cart is full", "Then the order is paid || Log Error: card declined"));
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var dashboard = new HttpListener();
+        dashboard.Prefixes.Add($"http://127.0.0.1:{port}/");
+        dashboard.Start();
+        var received = Task.Run(async () =>
+        {
+            var context = await dashboard.GetContextAsync();
+            string body = await new StreamReader(context.Request.InputStream).ReadToEndAsync();
+            context.Response.OutputStream.Write("{\"batches\": 1}"u8);
+            context.Response.Close();
+            return body;
+        });
+        string payload = Base64Url.EncodeToString(Encoding.UTF8.GetBytes($"{{\"user_id\":7,\"project_id\":42,\"user_name\":\"qa\",\"base_url\":\"http://127.0.0.1:{port}/api/batches\"}}"));
+        string settings = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "ApplicationSettings.xml"));
+        File.WriteAllText(settings, $"<ApplicationSettings><Token>eyJhbGciOiJIUzI1NiJ9.{payload}.c2ln</Token></ApplicationSettings>");
+        string output;
+        try
+        {
+            output = cli.Run("wordReport", log, "dashboard");
+        }
+        finally
+        {
+            File.Delete(settings);
+        }
+
+        Assert.True(received.Wait(TimeSpan.FromSeconds(10)), output);
+        Assert.Contains("{\"batches\": 1}", output);
+        var batch = Assert.Single(JsonDocument.Parse(received.Result).RootElement.GetProperty("batch_executions").EnumerateArray());
+        Assert.Equal(1, batch.GetProperty("total_pass").GetInt32());
+        Assert.Equal(1, batch.GetProperty("total_fail").GetInt32());
+        Assert.Equal(42, batch.GetProperty("project_id").GetInt32());
+        Assert.Equal(7, batch.GetProperty("user_id").GetInt32());
+        Assert.Equal("qa", batch.GetProperty("user_name").GetString());
+        Assert.Equal(new[] { "TC01", "TC02" }, batch.GetProperty("execution_result").EnumerateArray().Select(r => r.GetProperty("testcase_id").GetString()));
     }
 }
