@@ -95,8 +95,9 @@ namespace mivoBex
                 StringBuilder sbGiven = new StringBuilder();
                 StringBuilder sbGIvenAndThen = new StringBuilder();
                 StringBuilder stepScreenshots = new StringBuilder();
-                // Stays "Fail" from the first error until the next summary row is written. The
-                // status of a grouped step therefore covers every line folded into it.
+                // Stays "Fail" from the first error (or "Warning" from the first warning, when
+                // nothing failed) until the next summary row is written. The status of a grouped
+                // step therefore covers every line folded into it.
                 string step_status = "Pass";
                 for (int i1=0;i1<dtSteps.Rows.Count;i1++)
                 {
