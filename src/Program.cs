@@ -1181,8 +1181,21 @@ namespace mivoBex
             List<string> LogMessages = new List<string>();
             List<string> screenShots = new List<string>();
             DateTime t2 = DateTime.Now;
-            // s6 and s7 are never read from the log in this method, so the project name is always
-            // "_".
+            // Report.txt gives the header values as in the Behave reader.
+            foreach (string line in txtFileLines)
+            {
+                if (line.Contains("OS="))
+                    dictSummary.Add("os-version", line.Split('=')[1]);
+                if (line.Contains("User="))
+                    dictSummary.Add("user", line.Split('=')[1]);
+                if (line.Contains("autName="))
+                    s6 = line.Split('=')[1];
+                if (line.Contains("autType="))
+                    s7 = line.Split('=')[1];
+                if (line.Contains("mobileOSVersion="))
+                    MobileOS = line.Split('=')[1];
+            }
+            // The project name is autName_autType, or "_" when Report.txt has neither.
             string projectName = s6 + "_" + s7;
             dictSummary.Add("time", t1.ToString());
             dictSummary.Add("projectname", projectName);

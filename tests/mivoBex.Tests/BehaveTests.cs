@@ -50,11 +50,17 @@ public class BehaveTests
         using var cli = new Cli();
         cli.Write("run1/json/a.json", BehaveJson("Login with PIN", "passed", "\"smoke\", \"test_101\""));
         string folder = Path.GetDirectoryName(cli.Write("run1/json/b.json", BehaveJson("Locked after wrong PINs", "failed", "\"test_102\"")));
+        cli.Write("run1/json/Report.txt", "OS=Windows-10\nUser=qa_runner\nautName=BankApp\nautType=Mobile\nmobileOSVersion=Android 13\n");
         string report = Path.Combine(cli.Dir, "report.html");
 
         cli.Run("SIKULI", folder, report);
 
         string text = Cli.TextOfFile(report);
+        Assert.Contains("BankApp_Mobile Test Execution Report", text);
+        Assert.Contains("Project: BankApp_Mobile", text);
+        Assert.Contains("OS: Windows-10", text);
+        Assert.Contains("User: qa_runner", text);
+        Assert.Contains("Mobile OS Version: Android 13", text);
         Assert.Contains("Success rate Tests Succeeded Failed Pending Ignored Skipped 50% 2 1 1 0 0 0", text);
         Assert.Contains("Error Summary Test Status Locked after wrong PINs Failed", text);
         Assert.Contains("Scenario: Login with PIN tags: smoke,test_101 Status: passed", text);
