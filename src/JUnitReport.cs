@@ -172,9 +172,7 @@ namespace mivoBex
             {
                 extractedFilePath = Path.Combine(path, "output");
             }
-            // "mm" here means minutes, not month, so the name repeats the minutes in the date
-            // part.
-            string zipfileName = Path.Combine(path, "ExecutionReport" + DateTime.Now.ToString("dd_mm_yyyy_HH_mm_ss") + ".zip");
+            string zipfileName = Path.Combine(path, "ExecutionReport" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".zip");
             try
             {
                 // CreateFromDirectory throws if the zip already exists or the folder is missing.
@@ -263,7 +261,7 @@ namespace mivoBex
             string subject = portalName + ": Test Execution Report";
 
             string extractedFilePath = Path.Combine(Path.GetDirectoryName(path), "ExecutionReport");
-            string zipfileName = Path.Combine(Path.GetDirectoryName(path), "ExecutionReport" + DateTime.Now.ToString("dd_mm_yyyy_HH_mm_ss") + ".zip");
+            string zipfileName = Path.Combine(Path.GetDirectoryName(path), "ExecutionReport" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".zip");
 
             // attachmentFilename is empty until ReadHtmlReportData has run.
             EmailUtil.SendEmails(FromSenderEmail, ToSenderEmail, FromSenderPassword, subject, EmailTemplate.EmailBody(emailBody), attachmentFilename, true);

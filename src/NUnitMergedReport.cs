@@ -1061,7 +1061,7 @@ namespace mivoBex
 
             string mailSub = portalName + ": Test Execution Report";
             string reportpath = Path.Combine(portalFolder.FullName, "ExecutionReport");
-            var attachsPath = Path.Combine(portalFolder.FullName, "ExecutionReport" + DateTime.Now.ToString("dd_mm_yyyy_HH_mm_ss") + ".zip");
+            var attachsPath = Path.Combine(portalFolder.FullName, "ExecutionReport" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".zip");
             // null is passed, so the mail goes out with no attachment.
             attachsPath = null;
             EmailUtil.SendEmails(fromEmail, toEmail, fPassword, mailSub, EmailTemplate.EmailBody(emailBody), attachsPath, true);

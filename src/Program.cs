@@ -141,9 +141,7 @@ namespace mivoBex
                             // The report HTML is copied into ExecutionReport, and the whole folder
                             // is zipped next to it.
                             ResultsDir = Path.Combine(dir.FullName, "ExecutionReport");
-                            // In this format "mm" is minutes, not month, so the name carries day,
-                            // minutes, year and time.
-                            string docPath = Path.Combine(dir.FullName, "ExecutionReport" + DateTime.Now.ToString("dd_mm_yyyy_HH_mm_ss") + ".zip");
+                            string docPath = Path.Combine(dir.FullName, "ExecutionReport" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".zip");
                             try
                             {
                                 string file = Path.Combine(ResultsDir, Path.GetFileName(reportPath));
@@ -3853,7 +3851,7 @@ namespace mivoBex
             string subject = portalName + ": Test execution report";
 
             String filePath = Path.Combine(dir.FullName, "ExecutionReport");
-            string docPath = Path.Combine(dir.FullName, "ExecutionReport" + DateTime.Now.ToString("dd_mm_yyyy_HH_mm_ss") + ".zip");
+            string docPath = Path.Combine(dir.FullName, "ExecutionReport" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".zip");
             try
             {
                 string file = Path.Combine(filePath, Path.GetFileName(reportPath));

@@ -70,7 +70,7 @@ public class NUnitTests
         var mail = Assert.Single(cli.Mails);
         Assert.Equal("Portal: Test execution report", mail.Subject);
         Assert.Contains("1 Beta 1 1 0 100% 2 Alpha 2 1 1 50%", Cli.Text(mail.HtmlBody));
-        Assert.Single(Cli.AttachmentNames(mail), name => name.StartsWith("ExecutionReport") && name.EndsWith(".zip"));
+        Assert.Single(Cli.AttachmentNames(mail), name => name.StartsWith("ExecutionReport" + DateTime.Now.ToString("dd_MM_yyyy")) && name.EndsWith(".zip"));
         Assert.Empty(Directory.GetFiles(Path.Combine(cli.Dir, "run/Results")));
         Assert.Empty(Directory.GetFiles(Path.Combine(cli.Dir, "run/ExecutionReport")));
     }
