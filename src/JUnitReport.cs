@@ -9,6 +9,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 
 using HtmlAgilityPack;
+using Newtonsoft.Json;
 
 namespace mivoBex
 {
@@ -323,8 +324,11 @@ namespace mivoBex
 
                             HtmlNodeCollection subtestElements = testNode.SelectNodes("div//div[@class='scenariooutline node']//ul//li[contains(@class,'node scenario')]");
 
-                            // This also throws when a test has no scenario-outline scenarios,
-                            // because subtestElements is null.
+                            // A test with no scenario-outline scenarios gives null and adds no rows.
+                            if (subtestElements == null)
+                            {
+                                continue;
+                            }
                             for (int i = 0; i < subtestElements.Count; i++)
                             {
                                 // The id is the 1-based row position in dtTestCases, and it is the
@@ -1058,10 +1062,8 @@ namespace mivoBex
                         }
                     }
 
-                    // Values go into the JSON unescaped; a quote or backslash in a step log yields
-                    // invalid JSON.
-                    jsonResult.AppendLine("\t\t\"actualResponse\": \"" + actualResult + "\",");
-                    jsonResult.AppendLine("\t\t\"expecedResponse\": \"" + expectedResult + "\",");
+                    jsonResult.AppendLine("\t\t\"actualResponse\": " + JsonConvert.ToString(actualResult) + ",");
+                    jsonResult.AppendLine("\t\t\"expecedResponse\": " + JsonConvert.ToString(expectedResult) + ",");
                     jsonResult.AppendLine("\t\t\"stepDuration\": \"\",");
                     jsonResult.AppendLine("\t\t\"stepNumber\": " + (j + 1) + ",");
 

@@ -26,6 +26,7 @@ public class JUnitTests
         using var cli = new Cli();
         cli.Write("reports/Run1/report.html", Extent("Portal_Login", ("Valid user", "pass", "1001"), ("Locked user", "fail", "1002")));
         cli.Write("reports/Run2/report.html", Extent("Portal_Search", ("Search shoes", "pass", "2001")));
+        cli.Write("reports/Run3/report.html", Extent("Portal_NoOutline"));
 
         cli.Run("JUnit", "Merged", Path.Combine(cli.Dir, "reports"));
 
@@ -40,7 +41,7 @@ public class JUnitTests
     public void JsonReportWritesOneFilePerScenario()
     {
         using var cli = new Cli();
-        cli.Write("reports/Run1/report.html", Extent("Portal_Login", ("Valid user", "pass", "1001"), ("Locked user", "fail", "1002")));
+        cli.Write("reports/Run1/report.html", Extent("Portal_Login", ("Valid user", "pass", "1001"), ("Locked user", "fail", "1002")).Replace("missing", "\"missing\\\""));
 
         cli.Run("JUnit", "JSON", Path.Combine(cli.Dir, "reports"));
 
@@ -52,7 +53,7 @@ public class JUnitTests
         Assert.Equal("Failed", failed.GetProperty("testCaseStatus").GetString());
         var steps = failed.GetProperty("testSteps").EnumerateArray().ToArray();
         Assert.Equal(new[] { "Passed", "Failed" }, steps.Select(s => s.GetProperty("StepStatus").GetString()));
-        Assert.Equal(": missing", steps[1].GetProperty("actualResponse").GetString());
+        Assert.Equal(": \"missing\\\"", steps[1].GetProperty("actualResponse").GetString());
         Assert.Equal("Passed", JsonDocument.Parse(File.ReadAllText(files[0])).RootElement.GetProperty("testCaseStatus").GetString());
     }
 
