@@ -211,10 +211,10 @@ namespace mivoBex
                                 ExecutionDuration = node.Attributes["date"].Value.Trim() + " " + node.Attributes["time"].Value.Trim();
                                 failed = System.Convert.ToInt32(node.Attributes["errors"].Value.Trim());
                                 iCountPage = xmlParserForCount.SelectNodes("//test-suite[@type='Assembly']").Count;
-                                // Succeeded is total minus errors, not-run, ignored and skipped.
-                                // For example, total 10, errors 2, not-run 1, ignored 0 and
-                                // skipped 1 gives 6.
-                                succeeded = System.Convert.ToInt32(node.Attributes["total"].Value.Trim()) - (System.Convert.ToInt32(node.Attributes["errors"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["not-run"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["ignored"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["skipped"].Value.Trim()));
+                                // Succeeded is total minus errors, failures, not-run, ignored and
+                                // skipped. For example, total 10, errors 2, failures 0, not-run 1,
+                                // ignored 0 and skipped 1 gives 6.
+                                succeeded = System.Convert.ToInt32(node.Attributes["total"].Value.Trim()) - (System.Convert.ToInt32(node.Attributes["errors"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["failures"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["not-run"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["ignored"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["skipped"].Value.Trim()));
                             }
 
                         }
@@ -225,13 +225,11 @@ namespace mivoBex
                         {
                             if (node.Attributes["type"].Value.Trim().ToUpper() == "TESTFIXTURE")
                             {
-                                // An XPath that starts with "//" searches the whole document, not
-                                // just this node. Every fixture with the same description
-                                // contributes to these four counts.
-                                int succeededNodeCount = node.SelectNodes("//test-suite[@description='" + node.Attributes["description"].Value + "']//results//test-suite//test-case[@result='Success']").Count;
-                                int errorNodeCount = node.SelectNodes("//test-suite[@description='" + node.Attributes["description"].Value + "']//results//test-suite//test-case[@result='Error']").Count;
-                                int totalNodeCount = node.SelectNodes("//test-suite[@description='" + node.Attributes["description"].Value + "']//results//test-suite//test-case").Count;
-                                int failureNodeCount = node.SelectNodes("//test-suite[@description='" + node.Attributes["description"].Value + "']//results//test-suite//test-case[@result='Failure']").Count;
+                                // The counts are of this fixture's own test cases.
+                                int succeededNodeCount = node.SelectNodes(".//results//test-suite//test-case[@result='Success']").Count;
+                                int errorNodeCount = node.SelectNodes(".//results//test-suite//test-case[@result='Error']").Count;
+                                int totalNodeCount = node.SelectNodes(".//results//test-suite//test-case").Count;
+                                int failureNodeCount = node.SelectNodes(".//results//test-suite//test-case[@result='Failure']").Count;
 
                                 // Column order is featureinfo, feature, time, total, passed,
                                 // failed, pending and so on. The Error count lands in "failed" and
@@ -250,12 +248,10 @@ namespace mivoBex
                     {
                         string scenarioName = node.Attributes["description"].Value.Trim();
 
-                        // contains() also matches test cases whose names merely include this
-                        // suite's name. A suite name that is a prefix of another therefore picks
-                        // up the other suite's cases too.
-                        XmlNodeList nodeTest = node.SelectNodes("//test-case[contains(@name,'" + node.Attributes["name"].Value + "')]");
+                        // The suite's own test cases and categories.
+                        XmlNodeList nodeTest = node.SelectNodes(".//test-case");
 
-                        XmlNodeList nodeTags = node.SelectNodes("//test-suite[contains(@name,'" + node.Attributes["name"].Value + "')]//categories//category");
+                        XmlNodeList nodeTags = node.SelectNodes(".//categories//category");
                         string tags = string.Empty;
                         foreach (XmlNode tag in nodeTags)
                         {
@@ -286,13 +282,13 @@ namespace mivoBex
 
                                 if (status == "Error" || status == "Failure")
                                 {
-                                    XmlNodeList testFailureMessageNodes = subnode.SelectNodes("//test-case[contains(@name,'" + node.Attributes["name"].Value + "')]//failure//message") as XmlNodeList;
+                                    XmlNodeList testFailureMessageNodes = subnode.SelectNodes(".//failure//message") as XmlNodeList;
                                     if (testFailureMessageNodes.Count > 0)
                                     {
                                         message = testFailureMessageNodes[0].InnerText;
                                     }
 
-                                    XmlNodeList testFailureTraceNodes = subnode.SelectNodes("//test-case[contains(@name,'" + node.Attributes["name"].Value + "')]//failure//stack-trace") as XmlNodeList;
+                                    XmlNodeList testFailureTraceNodes = subnode.SelectNodes(".//failure//stack-trace") as XmlNodeList;
                                     if (testFailureTraceNodes.Count > 0)
                                     {
                                         stacktrace = testFailureTraceNodes[0].InnerText;
@@ -969,7 +965,7 @@ namespace mivoBex
                         {
                             int passed = System.Convert.ToInt32(node.Attributes["total"].Value.Trim());
                             int failed = System.Convert.ToInt32(node.Attributes["errors"].Value.Trim());
-                            int succeeded = System.Convert.ToInt32(node.Attributes["total"].Value.Trim()) - (System.Convert.ToInt32(node.Attributes["errors"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["not-run"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["ignored"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["skipped"].Value.Trim()));
+                            int succeeded = System.Convert.ToInt32(node.Attributes["total"].Value.Trim()) - (System.Convert.ToInt32(node.Attributes["errors"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["failures"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["not-run"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["ignored"].Value.Trim()) + System.Convert.ToInt32(node.Attributes["skipped"].Value.Trim()));
 
                             string passPercentage = "0";
                             string failPercentage = "0";

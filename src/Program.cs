@@ -3568,10 +3568,10 @@ namespace mivoBex
                         //calculate total,success,fail,passpercentage,failpercentage
                         int total = Convert.ToInt32(node.Attributes["total"].Value.Trim());
                         int failed = Convert.ToInt32(node.Attributes["errors"].Value.Trim());
-                        // Success is total minus errors, not-run, ignored and skipped. For
-                        // example, total 10, errors 2, not-run 1, ignored 0, skipped 0 gives 7
-                        // succeeded, 70 percent.
-                        int success = total - (failed + Convert.ToInt32(node.Attributes["not-run"].Value.Trim()) + Convert.ToInt32(node.Attributes["ignored"].Value.Trim()) + Convert.ToInt32(node.Attributes["skipped"].Value.Trim()));
+                        // Success is total minus errors, failures, not-run, ignored and skipped.
+                        // For example, total 10, errors 2, failures 0, not-run 1, ignored 0,
+                        // skipped 0 gives 7 succeeded, 70 percent.
+                        int success = total - (failed + Convert.ToInt32(node.Attributes["failures"].Value.Trim()) + Convert.ToInt32(node.Attributes["not-run"].Value.Trim()) + Convert.ToInt32(node.Attributes["ignored"].Value.Trim()) + Convert.ToInt32(node.Attributes["skipped"].Value.Trim()));
                         dictSummary.Add("succeeded", success.ToString());
                         dictSummary.Add("percentage", ((int)Math.Round((Double)(100 * success) / total)).ToString());
                         dictSummary.Add("failpercentage", ((int)Math.Round((Double)(100 * failed) / total)).ToString());
@@ -3587,13 +3587,11 @@ namespace mivoBex
                 }
                 else if (node.Name == "test-suite" && node.Attributes["type"].Value.Trim().ToUpper() == "TESTFIXTURE")
                 {
-                    // The XPath starts with "//", so it searches the whole document by description
-                    // rather than only inside this node. Fixtures that share a description share
-                    // counts.
-                    int passcount = node.SelectNodes("//test-suite[@description='" + node.Attributes["description"].Value + "']//results//test-suite//test-case[@result='Success']").Count;
-                    int failedcount = node.SelectNodes("//test-suite[@description='" + node.Attributes["description"].Value + "']//results//test-suite//test-case[@result='Error']").Count;
-                    int total = node.SelectNodes("//test-suite[@description='" + node.Attributes["description"].Value + "']//results//test-suite//test-case").Count;
-                    int failure = node.SelectNodes("//test-suite[@description='" + node.Attributes["description"].Value + "']//results//test-suite//test-case[@result='Failure']").Count;
+                    // The counts are of this fixture's own test cases.
+                    int passcount = node.SelectNodes(".//results//test-suite//test-case[@result='Success']").Count;
+                    int failedcount = node.SelectNodes(".//results//test-suite//test-case[@result='Error']").Count;
+                    int total = node.SelectNodes(".//results//test-suite//test-case").Count;
+                    int failure = node.SelectNodes(".//results//test-suite//test-case[@result='Failure']").Count;
                     // The NUnit "Failure" count goes into the pending column, which matches the
                     // report's mapping of "Failure" to "Pending".
                     dtFeatures.Rows.Add(node.Attributes["name"].Value.Trim(), node.Attributes["description"].Value.Trim(), node.Attributes["time"].Value.Trim(), total, passcount.ToString(), failedcount.ToString(), failure, "0", "0");
@@ -3605,10 +3603,9 @@ namespace mivoBex
             foreach (XmlNode node in Paranodes)
             {
                 string infopath = node.Attributes["description"].Value.Trim();
-                // Matching test cases by the parameterized name with contains() across the whole
-                // document can also pick up tests whose names merely contain it.
-                XmlNodeList testcasesPara = node.SelectNodes("//test-case[contains(@name,'" + node.Attributes["name"].Value + "')]");
-                XmlNodeList categpries = node.SelectNodes("//test-suite[contains(@name,'" + node.Attributes["name"].Value + "')]//categories//category");
+                // The suite's own test cases and categories.
+                XmlNodeList testcasesPara = node.SelectNodes(".//test-case");
+                XmlNodeList categpries = node.SelectNodes(".//categories//category");
                 string joinedtag = string.Empty;
                 foreach (XmlNode Ctags in categpries)
                 {
@@ -3634,14 +3631,12 @@ namespace mivoBex
                         string stacktrace = string.Empty;
                         if (TCstatus == "Error" || TCstatus == "Failure")
                         {
-                            // The XPath starts at the document root, so the first failure message
-                            // among all matching tests is used, not necessarily this test's own.
-                            XmlNodeList messageNode = eachparanode.SelectNodes("//test-case[contains(@name,'" + node.Attributes["name"].Value + "')]//failure//message");
+                            XmlNodeList messageNode = eachparanode.SelectNodes(".//failure//message");
                             if (messageNode.Count > 0)
                             {
                                 message = messageNode[0].InnerText;
                             }
-                            XmlNodeList stackTraceNode = eachparanode.SelectNodes("//test-case[contains(@name,'" + node.Attributes["name"].Value + "')]//failure//stack-trace");
+                            XmlNodeList stackTraceNode = eachparanode.SelectNodes(".//failure//stack-trace");
                             if (stackTraceNode.Count > 0)
                             {
                                 stacktrace = stackTraceNode[0].InnerText;
@@ -3739,7 +3734,7 @@ namespace mivoBex
                             //calculate total,success,fail,passpercentage,failpercentage
                             int total = Convert.ToInt32(node.Attributes["total"].Value.Trim());
                             int failed = Convert.ToInt32(node.Attributes["errors"].Value.Trim());
-                            int success = total - (failed + Convert.ToInt32(node.Attributes["not-run"].Value.Trim()) + Convert.ToInt32(node.Attributes["ignored"].Value.Trim()) + Convert.ToInt32(node.Attributes["skipped"].Value.Trim()));
+                            int success = total - (failed + Convert.ToInt32(node.Attributes["failures"].Value.Trim()) + Convert.ToInt32(node.Attributes["not-run"].Value.Trim()) + Convert.ToInt32(node.Attributes["ignored"].Value.Trim()) + Convert.ToInt32(node.Attributes["skipped"].Value.Trim()));
                             string passpercentage = "0";
                             string failpercentage = "0";
                             // An empty result file (total 0) gets 0 percent for both values

@@ -10,12 +10,12 @@ public class NUnitTests
         string cases = string.Concat(tests.Select(t =>
             $"<test-suite type=\"ParameterizedTest\" name=\"{t.name}\" description=\"{t.name} scenario\" result=\"{t.result}\" time=\"1.5\"><categories><category name=\"tc_{t.name}\" /></categories><results>" +
             $"<test-case name=\"Demo.Features.LoginFeature_NUnit.{t.name}(&quot;a&quot;,null)\" result=\"{t.result}\" time=\"1.5\">" +
-            (t.result == "Error" ? $"<failure><message>boom in {t.name}</message><stack-trace>at Steps.{t.name}() line 7</stack-trace></failure>" : "") +
+            (t.result != "Success" ? $"<failure><message>boom in {t.name}</message><stack-trace>at Steps.{t.name}() line 7</stack-trace></failure>" : "") +
             "</test-case></results></test-suite>"));
-        int errors = tests.Count(t => t.result == "Error");
-        return $"<?xml version=\"1.0\" encoding=\"utf-8\"?><test-results name=\"/b/Demo.dll\" total=\"{tests.Length}\" errors=\"{errors}\" failures=\"0\" not-run=\"0\" ignored=\"0\" skipped=\"0\" date=\"2024-05-14\" time=\"10:31:07\">" +
+        int errors = tests.Count(t => t.result == "Error"), failures = tests.Count(t => t.result == "Failure");
+        return $"<?xml version=\"1.0\" encoding=\"utf-8\"?><test-results name=\"/b/Demo.dll\" total=\"{tests.Length}\" errors=\"{errors}\" failures=\"{failures}\" not-run=\"0\" ignored=\"0\" skipped=\"0\" date=\"2024-05-14\" time=\"10:31:07\">" +
             "<environment os-version=\"Linux\" user=\"ci\" /><test-suite type=\"Assembly\" name=\"/b/Demo.dll\" time=\"3.0\"><results>" +
-            $"<test-suite type=\"TestFixture\" name=\"LoginFeature_NUnit\" description=\"Login\" time=\"3.25\"><results>{cases}</results></test-suite></results></test-suite></test-results>";
+            $"<test-suite type=\"TestFixture\" name=\"LoginFeature_NUnit\" description=\"User's login\" time=\"3.25\"><results>{cases}</results></test-suite></results></test-suite></test-results>";
     }
 
     /// <summary>Writes Results/NAME.xml and the step log Results/NAME.txt beside it; returns the XML's path.</summary>
@@ -32,15 +32,16 @@ public class NUnitTests
         using var cli = new Cli();
         string settings = cli.Settings("run", "<URL>https://www.demoportal.com</URL><EnableSeparateFailureReport>True</EnableSeparateFailureReport><TestStatusForEmailAlert>Passed</TestStatusForEmailAlert>");
         cli.Write("run/ExecutionReport/shot.png", "png");
-        string xml = WriteRun(cli, "run", "TestResult_1", ("Valid", "Success"), ("Invalid", "Error"));
+        string xml = WriteRun(cli, "run", "TestResult_1", ("Valid", "Success"), ("LockedInvalid", "Failure"), ("Invalid", "Error"));
         string report = Path.Combine(cli.Dir, "run/report.html");
 
         cli.Run("NUnit", xml, xml.Replace(".xml", ".txt"), report);
 
         string text = Cli.TextOfFile(report);
-        Assert.Contains("Success rate Tests Succeeded Failed Pending Ignored Skipped 50% 2 1 1 0 0 0", text);
-        Assert.Contains("Error Summary Test Status Invalid scenario boom in Invalid", text);
-        Assert.Contains("Feature: Login Test Status Duration Valid scenario Passed 1.5 Invalid scenario Failed 1.5", text);
+        Assert.Contains("Success rate Tests Succeeded Failed Pending Ignored Skipped 33% 3 1 1 0 0 0", text);
+        Assert.Contains("Error Summary Test Status Invalid scenario boom in Invalid Failed", text);
+        Assert.Contains("Feature: User's login Test Status Duration Valid scenario Passed 1.5 LockedInvalid scenario Failure 1.5 Invalid scenario Failed 1.5", text);
+        Assert.Contains("Scenario: Invalid scenario tags: tc_Invalid Status: Failed", text);
         Assert.Contains("boom in Invalid", Cli.TextOfFile(Path.Combine(cli.Dir, "run/Results/FailureReport_1.html")));
         var mail = Assert.Single(cli.Mails);
         Assert.Equal("Demoportal: Batch execution failed", mail.Subject);
@@ -62,14 +63,14 @@ public class NUnitTests
         using var cli = new Cli();
         cli.Settings("run", "<URL>https://www.demoportal.com</URL>");
         cli.Write("run/ExecutionReport/old.html", "report");
-        File.SetLastWriteTime(WriteRun(cli, "run", "Alpha_TestResult", ("Valid", "Success"), ("Invalid", "Error")), DateTime.Now.AddMinutes(-1));
+        File.SetLastWriteTime(WriteRun(cli, "run", "Alpha_TestResult", ("Valid", "Success"), ("LockedInvalid", "Failure"), ("Invalid", "Error")), DateTime.Now.AddMinutes(-1));
         WriteRun(cli, "run", "Beta_TestResult", ("Valid", "Success"));
 
         cli.Run("NUnit", "Summary", Path.Combine(cli.Dir, "run/Results/"), "Portal");
 
         var mail = Assert.Single(cli.Mails);
         Assert.Equal("Portal: Test execution report", mail.Subject);
-        Assert.Contains("1 Beta 1 1 0 100% 2 Alpha 2 1 1 50%", Cli.Text(mail.HtmlBody));
+        Assert.Contains("1 Beta 1 1 0 100% 2 Alpha 3 1 1 33%", Cli.Text(mail.HtmlBody));
         Assert.Single(Cli.AttachmentNames(mail), name => name.StartsWith("ExecutionReport" + DateTime.Now.ToString("dd_MM_yyyy")) && name.EndsWith(".zip"));
         Assert.Empty(Directory.GetFiles(Path.Combine(cli.Dir, "run/Results")));
         Assert.Empty(Directory.GetFiles(Path.Combine(cli.Dir, "run/ExecutionReport")));
@@ -80,14 +81,15 @@ public class NUnitTests
     {
         using var cli = new Cli();
         cli.Settings("run", "<URL>https://www.demoportal.com</URL>");
-        WriteRun(cli, "run", "Alpha_TestResult", ("Valid", "Success"), ("Invalid", "Error"));
+        WriteRun(cli, "run", "Alpha_TestResult", ("Valid", "Success"), ("LockedInvalid", "Failure"), ("Invalid", "Error"));
         WriteRun(cli, "run", "Beta_TestResult", ("Other", "Success"));
 
         cli.Run("NUnit", "Merged", Path.Combine(cli.Dir, "run/Results/"), "Portal");
 
         string text = Cli.TextOfFile(Assert.Single(Directory.GetFiles(Path.Combine(cli.Dir, "run/Results"), "MergedReport_*.html")));
         Assert.Contains("Start Time: 2024-05-14 10:31:07", text);
-        Assert.Contains("Results/Alpha_TestResult.xml 50% 2 1 1 0 0 0 3.25", text);
+        Assert.Contains("Success rate Tests Succeeded Failed Pending Ignored Skipped 50% 4 2 1 0 0 0", text);
+        Assert.Contains("Results/Alpha_TestResult.xml 33% 3 1 1 1 0 0 3.25", text);
         Assert.Contains("Results/Beta_TestResult.xml 100% 1 1 0 0 0 0 3.25", text);
         Assert.Contains("Error Summary Test Status Invalid scenario at Steps.Invalid() line 7", text);
         Assert.Contains("Scenario: Invalid scenario tags: tc_Invalid Status: Failed", text);
@@ -95,7 +97,7 @@ public class NUnitTests
         Assert.Contains("Scenario: Other scenario tags: tc_Other Status: Passed", text);
         var mail = Assert.Single(cli.Mails);
         Assert.Equal("Portal: Test Execution Report", mail.Subject);
-        Assert.Contains("Alpha 2 1 1 50%", Cli.Text(mail.HtmlBody));
+        Assert.Contains("Alpha 3 1 1 33%", Cli.Text(mail.HtmlBody));
         Assert.Contains("Beta 1 1 0 100%", Cli.Text(mail.HtmlBody));
     }
 }
