@@ -107,10 +107,6 @@ namespace mivoBex
             // out of place, steps and statuses get paired with the wrong module.
             HtmlNodeCollection testCaseStatus = htmldoc.DocumentNode.SelectNodes("//div[@class='step pass-bg'][1]//div[1]/../../../div[@class='card-header']//div[@class='node']//span");
             HtmlNodeCollection testCaseStep = htmldoc.DocumentNode.SelectNodes("//div[@class='step pass-bg'][1]//div[1]/../../../div[@class='card-header']//div[@class='node']/text()");
-            // Failure messages exist only for failed tests. This list is therefore indexed by
-            // failSteps, a separate counter that moves only on "Fail", not by i. The nth failed
-            // test reads the nth textarea.
-            HtmlNodeCollection testCaseFailureMessage = htmldoc.DocumentNode.SelectNodes("//div[@class='step pass-bg'][1]//div[1]/../../../div[@class='card-body mt-3 ']//div[@class='step fail-bg']//textarea");
             int failSteps = 0;
             List<string> testcaseList = new List<string>();
             List<string> duplicateList = new List<string>();
@@ -152,10 +148,9 @@ namespace mivoBex
                 {
                     try
                     {
-                        // failSteps goes up in both the try and the catch branch. Both paths must
-                        // consume exactly one failure entry per failed test, or every later
-                        // failure gets the wrong message.
-                        string stringWithMatchesRemoved = ExtractMainError(testCaseFailureMessage[failSteps].InnerHtml);
+                        // The textarea is this test's own. failSteps counts the failed tests for
+                        // the fallback below, so it goes up in both the try and the catch branch.
+                        string stringWithMatchesRemoved = ExtractMainError(testCase[i].SelectSingleNode("../../../div[@class='card-body mt-3 ']//div[@class='step fail-bg']//textarea").InnerHtml);
                         // The key is "module--step", so only the first failure recorded for a
                         // given module and step is kept. Later duplicates are dropped, but they
                         // still advance failSteps.
@@ -167,10 +162,9 @@ namespace mivoBex
                     }
                     catch (Exception ex)
                     {
-                        // Fallback for a failed step that has no textarea, or when the textarea
-                        // list is null or too short. The message is read from the first div of the
-                        // same fail block at the same failSteps position, and is stored as raw
-                        // inner HTML without ExtractMainError.
+                        // Fallback for a failed test that has no textarea. The message is read
+                        // from the first div of the fail block at the failSteps position, and is
+                        // stored as raw inner HTML without ExtractMainError.
                         string message = htmldoc.DocumentNode.SelectNodes(@"//div[@class='step pass-bg'][1]//div[1]/../../../div[@class='card-body mt-3 ']//div[@class='step fail-bg']//div[1]")[failSteps].InnerHtml;
                         if (!failStepDict.ContainsKey(module + "--" + testStep))
                         {
@@ -341,7 +335,6 @@ namespace mivoBex
                     HtmlNodeCollection testCase = htmldoc.DocumentNode.SelectNodes("//div[@class='step pass-bg'][1]//div[1]");
                     HtmlNodeCollection testCaseStatus = htmldoc.DocumentNode.SelectNodes("//div[@class='step pass-bg'][1]//div[1]/../../../div[@class='card-header']//div[@class='node']//span");
                     HtmlNodeCollection testCaseStep = htmldoc.DocumentNode.SelectNodes("//div[@class='step pass-bg'][1]//div[1]/../../../div[@class='card-header']//div[@class='node']/text()");
-                    HtmlNodeCollection testCaseFailureMessage = htmldoc.DocumentNode.SelectNodes("//div[@class='step pass-bg'][1]//div[1]/../../../div[@class='card-body mt-3 ']//div[@class='step fail-bg']//textarea");
                     int failSteps = 0;
                     List<string> testcaseList = new List<string>();
                     List<string> duplicateList = new List<string>();
@@ -375,7 +368,7 @@ namespace mivoBex
                         {
                             try
                             {
-                                string stringWithMatchesRemoved = ExtractMainError(testCaseFailureMessage[failSteps].InnerHtml);
+                                string stringWithMatchesRemoved = ExtractMainError(testCase[i].SelectSingleNode("../../../div[@class='card-body mt-3 ']//div[@class='step fail-bg']//textarea").InnerHtml);
                                 if (!failStepDict.ContainsKey(module + "--" + testStep))
                                 {
                                     failStepDict.Add(module + "--" + testStep, stringWithMatchesRemoved);
@@ -501,7 +494,6 @@ namespace mivoBex
                     HtmlNodeCollection testCase = htmldoc.DocumentNode.SelectNodes("//div[@class='step pass-bg'][1]//div[1]");
                     HtmlNodeCollection testCaseStatus = htmldoc.DocumentNode.SelectNodes("//div[@class='step pass-bg'][1]//div[1]/../../../div[@class='card-header']//div[@class='node']//span");
                     HtmlNodeCollection testCaseStep = htmldoc.DocumentNode.SelectNodes("//div[@class='step pass-bg'][1]//div[1]/../../../div[@class='card-header']//div[@class='node']/text()");
-                    HtmlNodeCollection testCaseFailureMessage = htmldoc.DocumentNode.SelectNodes("//div[@class='step pass-bg'][1]//div[1]/../../../div[@class='card-body mt-3 ']//div[@class='step fail-bg']//textarea");
                     int failSteps = 0;
                     List<string> testcaseList = new List<string>();
                     List<string> duplicateList = new List<string>();
@@ -535,7 +527,7 @@ namespace mivoBex
                         {
                             try
                             {
-                                string stringWithMatchesRemoved = ExtractMainError(testCaseFailureMessage[failSteps].InnerHtml);
+                                string stringWithMatchesRemoved = ExtractMainError(testCase[i].SelectSingleNode("../../../div[@class='card-body mt-3 ']//div[@class='step fail-bg']//textarea").InnerHtml);
                                 if (!failStepDict.ContainsKey(module + "--" + testStep))
                                 {
                                     failStepDict.Add(module + "--" + testStep, stringWithMatchesRemoved);

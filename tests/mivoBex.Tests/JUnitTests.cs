@@ -77,6 +77,10 @@ public class JUnitTests
             "</li></ul></body></html>";
     }
 
+    /// <summary>The Spark report with the failure's message in a plain div, not in a textarea.</summary>
+    static string PlainMessage(string spark, string error) =>
+        spark.Replace($"<textarea>java.lang.AssertionError: {error}\n  at Steps.run(Steps.java:9)</textarea>", error);
+
     static void WriteRun(Cli cli, string path, string test, params (string module, string scenario, string error)[] outlines) =>
         cli.Write(Path.Combine(path, "ExtentReports/SparkReport/Spark.html"), Spark(test, outlines));
 
@@ -142,13 +146,13 @@ public class JUnitTests
         cli.Settings("dir", "");
         WriteRun(cli, "dir/output/Run_A", "Old_Users", ("Users", "Create user", null));
         Thread.Sleep(50);
-        WriteRun(cli, "dir/output/Run_B", "Shop_Checkout", ("Login", "Login ok", null), ("Payments", "Pay by card", "card declined"), ("Payments", "Pay by wallet", null));
+        cli.Write("dir/output/Run_B/ExtentReports/SparkReport/Spark.html", PlainMessage(Spark("Shop_Checkout", ("Login", "Login ok", null), ("Login", "Login locked", "session lost"), ("Payments", "Pay by card", "card declined"), ("Payments", "Pay by wallet", null)), "session lost"));
 
         cli.Run("JUnitSpark", "ModuleWise", Path.Combine(cli.Dir, "dir"), "Portal");
 
         string text = Cli.Text(Assert.Single(cli.Mails).HtmlBody);
-        Assert.Contains("1 Login 1 1 0 100% 2 Payments 2 1 1 50% 3 Total 3 2 1 67% Failure summary:", text);
-        Assert.Contains("1 Payments Pay by card java.lang.AssertionError: card declined", text);
+        Assert.Contains("1 Login 2 1 1 50% 2 Payments 2 1 1 50% 3 Total 4 2 2 50% Failure summary:", text);
+        Assert.Contains("1 Login Login locked session lost 2 Payments Pay by card java.lang.AssertionError: card declined", text);
         Assert.DoesNotContain("Users", text);
     }
 
@@ -158,7 +162,7 @@ public class JUnitTests
         using var cli = new Cli();
         cli.Settings("dir", "<ToEmailAdditionalReceiverList>boss@example.com</ToEmailAdditionalReceiverList>");
         WriteRun(cli, "dir/output/Run_A", "Admin_Users", ("Users", "Create user", null), ("Roles", "Assign role", null));
-        WriteRun(cli, "dir/output/Run_B", "Shop_Checkout", ("Payments", "Pay by card", "card declined"));
+        cli.Write("dir/output/Run_B/ExtentReports/SparkReport/Spark.html", PlainMessage(Spark("Shop_Checkout", ("Payments", "Pay by cash", "till closed"), ("Payments", "Pay by card", "card declined")), "till closed"));
 
         cli.Run("JUnitSpark", "multiple ModuleWise", Path.Combine(cli.Dir, "dir"), "Portal");
 
@@ -166,8 +170,8 @@ public class JUnitTests
         Assert.Equal(new[] { "Portal: Test Execution Report", "Portal: Test Execution Report ***Important" }, mails.Select(m => m.Subject));
         string text = Cli.Text(mails[0].HtmlBody);
         Assert.Contains("Run_A 1 Users 1 1 0 100% 2 Roles 1 1 0 100% 3 Total 2 2 0 100%", text);
-        Assert.Contains("Run_B 1 Payments 1 0 1 0% 2 Total 1 0 1 0%", text);
-        Assert.Contains("Run_B 1 Payments Pay by card java.lang.AssertionError: card declined", text);
+        Assert.Contains("Run_B 1 Payments 2 0 2 0% 2 Total 2 0 2 0%", text);
+        Assert.Contains("Run_B 1 Payments Pay by cash till closed 2 Payments Pay by card java.lang.AssertionError: card declined", text);
     }
 
     [Fact]
@@ -177,14 +181,14 @@ public class JUnitTests
         cli.Settings("dir", "<UserName>jdoe</UserName>");
         cli.Write("dir/csvReports/kb.csv", "ScenarioName,SchemeName,ApplicationNumber,Status\nPay by card,Gold,APP-1,Failed\nCreate user,Silver,APP-2,Passed\n");
         WriteRun(cli, "dir/output/Run_A", "Admin_Users", ("Users", "Create user", null));
-        WriteRun(cli, "dir/output/Run_B", "Shop_Checkout", ("Payments", "Pay by card", "card declined"), ("Payments", "Pay by wallet", null));
+        cli.Write("dir/output/Run_B/ExtentReports/SparkReport/Spark.html", PlainMessage(Spark("Shop_Checkout", ("Payments", "Pay by cash", "till closed"), ("Payments", "Pay by card", "card declined"), ("Payments", "Pay by wallet", null)), "till closed"));
 
         cli.Run("JUnitSpark", "ModuleWise KB", Path.Combine(cli.Dir, "dir"), "Portal");
 
         string text = Cli.Text(Assert.Single(cli.Mails).HtmlBody);
         Assert.Contains("Pay by card Gold APP-1 Failed Create user Silver APP-2 Passed", text);
-        Assert.Contains("Run_B 1 Payments Pay by card java.lang.AssertionError: card declined", text);
+        Assert.Contains("Run_B 1 Payments Pay by cash till closed 2 Payments Pay by card java.lang.AssertionError: card declined", text);
         Assert.Contains("Executed By: jdoe", text);
-        Assert.Contains("Total Steps: 7 Passed Steps: 5 Failed Steps: 1 Skipped Steps: 1 Total Duration: 00:01:01", text);
+        Assert.Contains("Total Steps: 10 Passed Steps: 6 Failed Steps: 2 Skipped Steps: 2 Total Duration: 00:01:01", text);
     }
 }
