@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using iTextSharp.text.pdf;
 using System.Data;
@@ -17,6 +18,7 @@ namespace mivoBex
         {
             bool isStepsFailed = false;
 
+            dtTestCaseDetails.Reset();
             dtTestCaseDetails.Columns.Add("FirstWord");
             dtTestCaseDetails.Columns.Add("Description");
             dtTestCaseDetails.Columns.Add("Observation");
@@ -559,10 +561,9 @@ namespace mivoBex
                                                                         scenarioInputFile = scenarioInputFile + "png";
 
 
-                                                                        // This reads the last row of the table, so it
-                                                                        // assumes a step row has already been added for this
-                                                                        // scenario.
-                                                                        if (dtTestCaseDetails.Rows[dtTestCaseDetails.Rows.Count - 1]["Screenshot"].ToString() != scenarioInputFile)
+                                                                        // A screenshot that repeats the last row's is not
+                                                                        // added again.
+                                                                        if (dtTestCaseDetails.Rows.Count == 0 || dtTestCaseDetails.Rows[dtTestCaseDetails.Rows.Count - 1]["Screenshot"].ToString() != scenarioInputFile)
                                                                         {
                                                                             dtTestCaseDetails.Rows.Add("", "", "", "", scenarioInputFile);
                                                                         }
@@ -806,6 +807,7 @@ namespace mivoBex
         {
             // This uses the same static table as the other methods but without the Duration
             // column, so rows here hold five values.
+            dtTestCaseDetails.Reset();
             dtTestCaseDetails.Columns.Add("FirstWord");
             dtTestCaseDetails.Columns.Add("Description");
             dtTestCaseDetails.Columns.Add("Observation");
@@ -825,6 +827,7 @@ namespace mivoBex
                 float[] widthsReport = new float[] { 500f };
 
                 int testcaseNumber = 1;
+                HashSet<string> pdfNames = new HashSet<string>();
 
                 // testcaseNumber counts every outline that gets a file, so a fallback name
                 // reflects the outline's position among the written files.
@@ -988,7 +991,7 @@ namespace mivoBex
                                                             // As in the overall report, a row-level screenshot
                                                             // becomes an extra row only when it differs from the
                                                             // last row's screenshot.
-                                                            if (dtTestCaseDetails.Rows[dtTestCaseDetails.Rows.Count - 1]["Screenshot"].ToString() != scenarioInputFile)
+                                                            if (dtTestCaseDetails.Rows.Count == 0 || dtTestCaseDetails.Rows[dtTestCaseDetails.Rows.Count - 1]["Screenshot"].ToString() != scenarioInputFile)
                                                             {
                                                                 dtTestCaseDetails.Rows.Add("", "", "", "", scenarioInputFile);
                                                             }
@@ -1048,8 +1051,12 @@ namespace mivoBex
                                     xmlFileNameString = "TestCase" + testcaseNumber;
                                     testcaseNumber++;
                                 }
-                                // Two outlines that produce the same name write to the same path,
-                                // and FileMode.Create keeps only the last one.
+                                // A name that an earlier outline already took gets this
+                                // outline's counter appended, e.g. Login_2.pdf.
+                                if (!pdfNames.Add(xmlFileNameString))
+                                {
+                                    xmlFileNameString = xmlFileNameString + "_" + (testcaseNumber - 1);
+                                }
                                 pdfText = Path.Combine(pdfText, xmlFileNameString + ".pdf");
                                 int sceanarioOutlinesPassed = 0;
                                 int sceanarioOutlinesFailed = 0;
@@ -1672,7 +1679,7 @@ namespace mivoBex
 
                                                                 scenarioInputFile = scenarioInputFile + "png";
 
-                                                                if (dtTestCaseDetails.Rows[dtTestCaseDetails.Rows.Count - 1]["Screenshot"].ToString() != scenarioInputFile)
+                                                                if (dtTestCaseDetails.Rows.Count == 0 || dtTestCaseDetails.Rows[dtTestCaseDetails.Rows.Count - 1]["Screenshot"].ToString() != scenarioInputFile)
                                                                 {
                                                                     dtTestCaseDetails.Rows.Add("", "", "", "", scenarioInputFile);
                                                                 }

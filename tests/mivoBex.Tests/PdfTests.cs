@@ -30,7 +30,10 @@ public class PdfTests
         string.Concat(rows.Select(r => $"<test type=\"row\"><prolog time=\"2024-05-14T10:00:03+00:00\"><name>Examples</name></prolog>{r}</test>")) +
         "<epilog time=\"2024-05-14T10:00:21+00:00\"/></test>";
 
-    /// <summary>A results XML with a passing outline and one whose first row fails and skips a step, and whose second row fails a verification.</summary>
+    /// <summary>
+    /// A results XML with a passing outline, one whose first row fails and skips a step and whose
+    /// second row fails a verification, and one named like the first whose row opens with a screenshot.
+    /// </summary>
     static string Results() =>
         "<?xml version=\"1.0\" encoding=\"UTF-8\"?><SquishReport version=\"3.4\"><test type=\"testsuite\"><test type=\"testcase\">" +
         "<prolog time=\"2024-05-14T10:00:01+00:00\"><name>tst</name></prolog><test type=\"feature\">" +
@@ -39,6 +42,7 @@ public class PdfTests
             Step("Given the cart holds a book") + Step("When the user pays", "<message type=\"ERROR\"><text>Script Error: card declined</text></message>") +
                 "<skippedTest type=\"step\"><prolog><name>Then the order is confirmed</name></prolog></skippedTest>",
             Step("Given the cart holds a pen") + Step("Then the total is shown", "<verification><scriptedVerificationResult type=\"FAIL\"><text>Comparison</text></scriptedVerificationResult></verification>")) +
+        Outline("Login - locked user", "<message type=\"LOG\"><text>Saved Screenshots/locked.png</text></message>" + Step("Given the app is started")) +
         "</test><epilog time=\"2024-05-14T10:00:22+00:00\"/></test></test></SquishReport>";
 
     [Fact]
@@ -55,6 +59,7 @@ public class PdfTests
         Assert.Contains("Given Given the app is started Passed 02s When When alice logs in  Typed alice Passed 02s", text);
         Assert.Contains("When When the user pays  : card declined Failed Then Then the order is confirmed Skipped Given Given the cart holds a pen Passed 02s", text);
         Assert.Contains("Then Then the total is shown Failed 02s", text);
+        Assert.Contains("Scenario Outline : Login - locked user", text);
     }
 
     [Fact]
@@ -66,7 +71,8 @@ public class PdfTests
 
         cli.Run("pdfSeparateReport", xml, folder);
 
-        Assert.Equal(new[] { "Checkout.pdf", "Login.pdf" }, Directory.GetFiles(folder).Select(Path.GetFileName).Order());
+        Assert.Equal(new[] { "Checkout.pdf", "Login.pdf", "Login_3.pdf" }, Directory.GetFiles(folder).Select(Path.GetFileName).Order(StringComparer.Ordinal));
+        Assert.Contains("Scenario Outline : Login - locked user", PdfText(Path.Combine(folder, "Login_3.pdf")));
         Assert.Contains("Skipped steps Manual steps 1 1 0 2 2 0 0 0 Test Execution Detailed Report Scenario Outline : Login - valid user Step", PdfText(Path.Combine(folder, "Login.pdf")));
         Assert.Contains("Given Given the app is started Passed", PdfText(Path.Combine(folder, "Login.pdf")));
         string checkout = PdfText(Path.Combine(folder, "Checkout.pdf"));
@@ -87,6 +93,8 @@ public class PdfTests
             "*************** Scenario Start ***************************", "Login - valid user", "||Passed", " Typed alice||Passed",
             "*************************** Scenario end ********************************************",
             "*************** Scenario Start ***************************", "Checkout - card", "||Passed", " : card declined||Failed", "||Skipped", "||Passed", "||Failed",
+            "*************************** Scenario end ********************************************",
+            "*************** Scenario Start ***************************", "Login - locked user", $"||||{cli.Dir}/run1\\Screenshots\\locked.png", " Saved Screenshots/locked.png||Passed",
             "*************************** Scenario end ********************************************",
         }, File.ReadAllLines(alm));
     }
