@@ -80,6 +80,7 @@ namespace mivoBex
                         // CreateColumnsConsolidating has to run first.
                         ReadXMLAndTextFileConsolidateReport(args[2]);
                         CreateHTMLMergedReport(args[2]);
+                        return;
                     }
                     else if (args[1].ToUpper() == "Merged".ToUpper())
                     {
@@ -96,6 +97,7 @@ namespace mivoBex
                         // summary rows it collects feed only the mail that follows.
                         NUnitMergedReport.ReadXMLAndTextFileConsolidateReport(args[2]);
                         NUnitMergedReport.SendEmail(args[2]);
+                        return;
                     }
                     else
                     {
@@ -116,8 +118,9 @@ namespace mivoBex
                         ReadXMLAndTextFile();
                         CreateHTMLReport();
                     }
-                    // This block runs for every NUnit sub-mode. It reads ApplicationSettings.xml
-                    // from the parent of the folder that holds xmlFile.
+                    // This block runs for the single-report mode only; Summary and Merged return
+                    // above. It reads ApplicationSettings.xml from the parent of the folder that
+                    // holds xmlFile.
                     String ResultsDir = "";
                     try
                     {
@@ -135,7 +138,7 @@ namespace mivoBex
                         portalName = char.ToUpper(portalName[0]) + portalName.Substring(1);
                         string subject = portalName + ": Test Execution Report";
                         // testCasesFailed is set only by CreateHTMLReport when the failure
-                        // analysis has rows. In the Summary and Merged modes it stays false.
+                        // analysis has rows.
                         if (testCasesFailed)
                         {
                             // The report HTML is copied into ExecutionReport, and the whole folder
@@ -202,8 +205,9 @@ namespace mivoBex
                         else
                             UpdateXML(path, "/ApplicationSettings/TestStatusForEmailAlert", "Passed");
                     }
-                    catch
+                    catch (Exception e)
                     {
+                        Console.WriteLine(e.Message);
                         try
                         {
                             if (!string.IsNullOrEmpty(ResultsDir))
@@ -397,16 +401,13 @@ namespace mivoBex
 
                     string txtFile = args[1];
                     string wordreportpath = "";
-                    // args[2] is read before the length check below, so this mode always needs at
-                    // least three arguments.
-                    if (args[2].Contains("dashboard") && txtFile.Contains(".txt"))
+                    // Without args[2] the report gets the default name below.
+                    if (args.Length > 2 && args[2].Contains("dashboard") && txtFile.Contains(".txt"))
                     {
                         WordUtil.ReadTestCompleteLog(txtFile);
                         WordUtil.createPayload();
                         return;
                     }
-                    // Because of the check above, args.Length is always at least 3 here, so the
-                    // default name in the else branch is never used.
                     if (args.Length > 2)
                     {
                         wordreportpath = args[2];
@@ -761,9 +762,10 @@ namespace mivoBex
                     {
                         try
                         {
-                            // statusDetails, message or trace may be missing. The catch keeps
-                            // s4/s5 from the previous failing scenario, so an earlier message can
-                            // carry over.
+                            // statusDetails, message or trace may be missing; what is missing
+                            // stays empty.
+                            s4 = "";
+                            s5 = "";
                             JObject j1 = (JObject)o1["statusDetails"];
                             s4 = (j1["message"]).ToString().TrimStart().TrimEnd();
                             s5 = (j1["trace"]).ToString().TrimStart().TrimEnd();
@@ -846,9 +848,8 @@ namespace mivoBex
                             string innerMessage = "";
                             innerMessage = string.Empty;
                             DataView LogMesages = new DataView(DTLogMessages);
-                            // The row filter is built by string concatenation, so a quote in a tag
-                            // or scenario name breaks the expression and throws.
-                            LogMesages.RowFilter = "[Tag] like '%" + temptags + "%' AND [TC_index] = '" + ScenarioName.Trim() + "'";
+                            // Quotes in the tag and scenario name are doubled for the filter.
+                            LogMesages.RowFilter = "[Tag] like '%" + temptags.Replace("'", "''") + "%' AND [TC_index] = '" + ScenarioName.Trim().Replace("'", "''") + "'";
                             DataView LogMesages1 = new DataView(LogMesages.ToTable());
                             LogMesages1.RowFilter = "[Step Index] = " + stepNumberscount;
                             if (LogMesages.Count != 0)
@@ -866,7 +867,7 @@ namespace mivoBex
                                 }
                             }
                             DataView ScreenShot = new DataView(DTScreenShots);
-                            ScreenShot.RowFilter = "[Tag] like '%" + temptags + "%' AND [TC_index] = '" + ScenarioName.Trim() + "'";
+                            ScreenShot.RowFilter = "[Tag] like '%" + temptags.Replace("'", "''") + "%' AND [TC_index] = '" + ScenarioName.Trim().Replace("'", "''") + "'";
                             DataView ScreenShot1 = new DataView(ScreenShot.ToTable());
                             ScreenShot1.RowFilter = "[Step Index] = " + stepNumberscount;
                             if (ScreenShot1.Count != 0)
@@ -902,7 +903,7 @@ namespace mivoBex
                             string innerMessage = "";
                             innerMessage = string.Empty;
                             DataView LogMesages = new DataView(DTLogMessages);
-                            LogMesages.RowFilter = "[Tag] like '%" + temptags + "%' AND [TC_index] = '" + ScenarioName.Trim() + "'";
+                            LogMesages.RowFilter = "[Tag] like '%" + temptags.Replace("'", "''") + "%' AND [TC_index] = '" + ScenarioName.Trim().Replace("'", "''") + "'";
                             DataView LogMesages1 = new DataView(LogMesages.ToTable());
                             LogMesages1.RowFilter = "[Step Index] = " + stepNumberscount;
                             if (LogMesages1.Count != 0)
@@ -918,7 +919,7 @@ namespace mivoBex
                                 }
                             }
                             DataView ScreenShot = new DataView(DTScreenShots);
-                            ScreenShot.RowFilter = "[Tag] like '%" + temptags + "%' AND [TC_index] = '" + ScenarioName.Trim() + "'";
+                            ScreenShot.RowFilter = "[Tag] like '%" + temptags.Replace("'", "''") + "%' AND [TC_index] = '" + ScenarioName.Trim().Replace("'", "''") + "'";
                             DataView ScreenShot1 = new DataView(ScreenShot.ToTable());
                             ScreenShot1.RowFilter = "[Step Index] = " + stepNumberscount;
                             if (ScreenShot1.Count != 0)
@@ -3716,9 +3717,7 @@ namespace mivoBex
                 {
 
                 }
-                // Plain concatenation, so path must end with a directory separator or the file
-                // name gets joined onto the folder name.
-                string finalfilesPath = path + files[i].Name;
+                string finalfilesPath = files[i].FullName;
                 doc.Load(finalfilesPath);
 
 

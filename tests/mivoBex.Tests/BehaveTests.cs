@@ -20,7 +20,7 @@ public class BehaveTests
         cli.Write("build-info.txt", "PlatformVersion:3.14\nAppVersion:2024.5\n");
         cli.Write("run1/allure-results/Report.txt", "autName=Shop\nautType=Web\n");
         cli.Write("run1/allure-results/a-result.json", Allure("Accepted", "passed", 1714557605000, 1714557605800, "test_001"));
-        string folder = Path.GetDirectoryName(cli.Write("run1/allure-results/b-result.json", Allure("Rejected", "failed", 1714557606000, 1714557607250, "test_002")));
+        string folder = Path.GetDirectoryName(cli.Write("run1/allure-results/b-result.json", Allure("Rejected O'Brien", "failed", 1714557606000, 1714557607250, "test_002")));
         string report = Path.Combine(cli.Dir, "report.html");
 
         cli.Run("Behave", folder, report);
@@ -29,8 +29,8 @@ public class BehaveTests
         Assert.Contains("Test Environment Info: PlatformVersion 3.14 AppVersion 2024.5", text);
         Assert.Contains("Success rate Tests Succeeded Failed Pending Ignored Skipped 50% 2 1 1 0 0 0", text);
         Assert.Contains("Login 50% 2 1 1 0 0 0 00h 00m 02s 050ms", text);
-        Assert.Contains("Error Summary Test Status Rejected Rejected went wrong Failed", text);
-        Assert.Contains("Rejected Failed 01s 250ms", text);
+        Assert.Contains("Error Summary Test Status Rejected O'Brien Rejected O'Brien went wrong Failed", text);
+        Assert.Contains("Rejected O'Brien Failed 01s 250ms", text);
     }
 
     /// <summary>A feature file as behave's json formatter writes it, ending in "]\n".</summary>

@@ -61,7 +61,7 @@ public class NUnitTests
     public void SummaryMailsARowPerResultFileAndClearsTheInputs()
     {
         using var cli = new Cli();
-        cli.Settings("run", "<URL>https://www.demoportal.com</URL>");
+        string settings = cli.Settings("run", "<URL>https://www.demoportal.com</URL><TestStatusForEmailAlert>Failed</TestStatusForEmailAlert>");
         cli.Write("run/ExecutionReport/old.html", "report");
         File.SetLastWriteTime(WriteRun(cli, "run", "Alpha_TestResult", ("Valid", "Success"), ("LockedInvalid", "Failure"), ("Invalid", "Error")), DateTime.Now.AddMinutes(-1));
         WriteRun(cli, "run", "Beta_TestResult", ("Valid", "Success"));
@@ -74,13 +74,14 @@ public class NUnitTests
         Assert.Single(Cli.AttachmentNames(mail), name => name.StartsWith("ExecutionReport" + DateTime.Now.ToString("dd_MM_yyyy")) && name.EndsWith(".zip"));
         Assert.Empty(Directory.GetFiles(Path.Combine(cli.Dir, "run/Results")));
         Assert.Empty(Directory.GetFiles(Path.Combine(cli.Dir, "run/ExecutionReport")));
+        Assert.Contains("<TestStatusForEmailAlert>Failed<", File.ReadAllText(settings));
     }
 
     [Fact]
     public void MergedReportListsEveryFileWithItsFailures()
     {
         using var cli = new Cli();
-        cli.Settings("run", "<URL>https://www.demoportal.com</URL>");
+        string settings = cli.Settings("run", "<URL>https://www.demoportal.com</URL><TestStatusForEmailAlert>Failed</TestStatusForEmailAlert>");
         WriteRun(cli, "run", "Alpha_TestResult", ("Valid", "Success"), ("LockedInvalid", "Failure"), ("Invalid", "Error"));
         WriteRun(cli, "run", "Beta_TestResult", ("Other", "Success"));
 
@@ -99,5 +100,6 @@ public class NUnitTests
         Assert.Equal("Portal: Test Execution Report", mail.Subject);
         Assert.Contains("Alpha 3 1 1 33%", Cli.Text(mail.HtmlBody));
         Assert.Contains("Beta 1 1 0 100%", Cli.Text(mail.HtmlBody));
+        Assert.Contains("<TestStatusForEmailAlert>Failed<", File.ReadAllText(settings));
     }
 }

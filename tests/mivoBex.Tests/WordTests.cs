@@ -39,6 +39,10 @@ public class WordTests
         Assert.Contains("2 | Fail | When the user pays", text);
         Assert.DoesNotContain("pays", text.Substring(text.IndexOf("3. Scenario outline:TC03")));
         Assert.True(File.Exists(Path.Combine(cli.Dir, "logs/Demo/TC01/Step 1/Step1_1.png")));
+
+        cli.Run("wordReport", log);
+
+        Assert.Contains("2 | Scenario outline:TC02-Pay | Fail |", File.ReadAllText(Assert.Single(Directory.GetFiles(cli.Dir, "logs\\WordReport_*.docx"))));
     }
 
     [Fact]
