@@ -1378,13 +1378,13 @@ namespace mivoBex
                     // Check if the test case failed and retrieve failed reason
                     if (status.Equals("Fail", StringComparison.OrdinalIgnoreCase))
                     {
-                        // Collects every step line marked Fail in the steps table and joins them
-                        // with ", ".
+                        // Collects this scenario's step lines marked Fail in the steps table and
+                        // joins them with ", ".
                         List<string> rowValues = new List<string>();
                         foreach (DataRow row1 in steps.Rows)
                         {
                             //prepre the failed reasons in comma seperated format
-                            if (row1["Step Status"].ToString() == "Fail")
+                            if (row1["Scenario Number"].ToString() == row["Scenario Number"].ToString() && row1["Step Status"].ToString() == "Fail")
                             {
                                 string step = row1["GWT Step"].ToString();
                                 rowValues.Add(step);

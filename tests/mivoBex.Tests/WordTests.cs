@@ -85,7 +85,8 @@ public class WordTests
         using var cli = new Cli();
         string log = cli.Write("logs/Demo_run1.txt",
             Scenario("@login", "TC01-Login", "Given the user opens the app", "Then the home page shows") +
-            Scenario("@pay", "TC02-Pay", "Given the cart is full", "Then the order is paid || Log Error: card declined"));
+            Scenario("@pay", "TC02-Pay", "Given the cart is full", "Then the order is paid || Log Error: card declined") +
+            Scenario("@search", "TC03-Search", "Given the user searches", "Then results show || Log Error: none found"));
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -118,10 +119,12 @@ public class WordTests
         Assert.Contains("{\"batches\": 1}", output);
         var batch = Assert.Single(JsonDocument.Parse(received.Result).RootElement.GetProperty("batch_executions").EnumerateArray());
         Assert.Equal(1, batch.GetProperty("total_pass").GetInt32());
-        Assert.Equal(1, batch.GetProperty("total_fail").GetInt32());
+        Assert.Equal(2, batch.GetProperty("total_fail").GetInt32());
         Assert.Equal(42, batch.GetProperty("project_id").GetInt32());
         Assert.Equal(7, batch.GetProperty("user_id").GetInt32());
         Assert.Equal("qa", batch.GetProperty("user_name").GetString());
-        Assert.Equal(new[] { "TC01", "TC02" }, batch.GetProperty("execution_result").EnumerateArray().Select(r => r.GetProperty("testcase_id").GetString()));
+        Assert.Equal(new[] { "TC01", "TC02", "TC03" }, batch.GetProperty("execution_result").EnumerateArray().Select(r => r.GetProperty("testcase_id").GetString()));
+        Assert.Equal(new[] { "", "Then the order is paid || Log Error: card declined", "Then results show || Log Error: none found" },
+            batch.GetProperty("execution_result").EnumerateArray().Select(r => r.GetProperty("comments").GetString()));
     }
 }
