@@ -2637,7 +2637,7 @@ namespace mivoBex
                 DataView dv = dtTestCases.DefaultView;
                 // Test cases are grouped under a feature when their info column contains
                 // featureinfo. For NUnit, info is the test-case name, which holds the fixture name.
-                dv.RowFilter = "info like '%" + dtFeatures.Rows[i]["featureinfo"] + "%'";
+                dv.RowFilter = "info like '%" + dtFeatures.Rows[i]["featureinfo"].ToString().Replace("'", "''") + "%'";
                 DataTable dtCase = dv.ToTable();
                 emailBodyHTML.AppendLine("<h3> Feature: " + dtFeatures.Rows[i]["feature"].ToString() + "</h3>");
                 emailBodyHTML.AppendLine("<table class=\"testEvents\">");
@@ -3220,7 +3220,7 @@ namespace mivoBex
                 // before.
                 FailingTestCaes = DVFailedTestCases.ToTable();
                 DataView dvcase = FailingTestCaes.DefaultView;
-                dvcase.RowFilter = "info like '%" + FailuredtFeatures.Rows[nv]["featureinfo"] + "%'";
+                dvcase.RowFilter = "info like '%" + FailuredtFeatures.Rows[nv]["featureinfo"].ToString().Replace("'", "''") + "%'";
                 DataTable dtTestCaes = dvcase.ToTable();
             }
 

@@ -10,7 +10,7 @@ public class BehaveTests
         {"name": "{{name}}", "status": "{{status}}", "statusDetails": {"message": "{{name}} went wrong", "trace": "at line 9"},
          "steps": [{"name": "Given a step", "status": "{{status}}", "start": {{start}}, "stop": {{stop}} }],
          "start": {{start}}, "stop": {{stop}},
-         "labels": [{"name": "tag", "value": "{{tag}}"}, {"name": "feature", "value": "Login"}]}
+         "labels": [{"name": "tag", "value": "{{tag}}"}, {"name": "feature", "value": "User's login"}]}
         """;
 
     [Fact]
@@ -28,7 +28,7 @@ public class BehaveTests
         string text = Cli.TextOfFile(report);
         Assert.Contains("Test Environment Info: PlatformVersion 3.14 AppVersion 2024.5", text);
         Assert.Contains("Success rate Tests Succeeded Failed Pending Ignored Skipped 50% 2 1 1 0 0 0", text);
-        Assert.Contains("Login 50% 2 1 1 0 0 0 00h 00m 02s 050ms", text);
+        Assert.Contains("User's login 50% 2 1 1 0 0 0 00h 00m 02s 050ms", text);
         Assert.Contains("Error Summary Test Status Rejected O'Brien Rejected O'Brien went wrong Failed", text);
         Assert.Contains("Rejected O'Brien Failed 01s 250ms", text);
     }
