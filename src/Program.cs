@@ -503,14 +503,13 @@ namespace mivoBex
         /// </summary>
         public static void readJsonandTextfile(string path, string FilePath)
         {
-            int passcout = 0; TimeSpan TS = new TimeSpan();
-            TS = new TimeSpan();
+            TimeSpan TS = new TimeSpan();
             string featureName = string.Empty;
             DataTable DTfeatures = new DataTable();
             DTfeatures.Columns.Add("featureinfo"); DTfeatures.Columns.Add("feature"); DTfeatures.Columns.Add("time"); DTfeatures.Columns.Add("total"); DTfeatures.Columns.Add("passed"); DTfeatures.Columns.Add("failed"); DTfeatures.Columns.Add("pending"); DTfeatures.Columns.Add("ignored"); DTfeatures.Columns.Add("skipped"); DTfeatures.Columns.Add("Tags");
-            string s1 = string.Empty; string s2 = string.Empty; string s3 = string.Empty; string s4 = string.Empty; string s5 = string.Empty;
-            string s6 = string.Empty; string s7 = string.Empty; string s8 = string.Empty; string s9 = string.Empty; string s10 = string.Empty; string s11 = string.Empty;
-            DateTime t1 = new DateTime(); DateTime t2 = new DateTime();
+            string projectName = string.Empty; string osVersion = string.Empty; string user = string.Empty; string failureMessage = string.Empty; string failureTrace = string.Empty;
+            string autName = string.Empty; string autType = string.Empty;
+            DateTime runStartTime = new DateTime(); DateTime runEndTime = new DateTime();
             string[] txtFileLines = null;
             //only context data
             try
@@ -537,43 +536,43 @@ namespace mivoBex
             List<string> stepNumber = new List<string>();
             List<string> LogMessages = new List<string>();
             List<string> screenShots = new List<string>();
-            bool testvideovideocapture = false;
+            bool endTimeLogged = false;
             for (int i = 0; i < txtFileLines.Count(); i++)
             {
                 // Contains rather than StartsWith, so any line holding "OS=" is taken.
                 // Split('=')[1] keeps the text only up to a second '='.
                 if (txtFileLines[i].Contains("OS="))
                 {
-                    s2 = txtFileLines[i].Split('=')[1];
+                    osVersion = txtFileLines[i].Split('=')[1];
                     // Add throws if the log has two OS= lines. The exception is not caught here,
                     // so it aborts the Behave run.
-                    dictSummary.Add("os-version", s2);
+                    dictSummary.Add("os-version", osVersion);
                 }
                 if (txtFileLines[i].Contains("User="))
                 {
-                    s3 = txtFileLines[i].Split('=')[1];
-                    dictSummary.Add("user", s3);
+                    user = txtFileLines[i].Split('=')[1];
+                    dictSummary.Add("user", user);
 
                 }
                 if (txtFileLines[i].Contains("Start_Time="))
                 {
-                    t1 = Convert.ToDateTime(txtFileLines[i].Split('=')[1]);
+                    runStartTime = Convert.ToDateTime(txtFileLines[i].Split('=')[1]);
                 }
                 if (txtFileLines[i].Contains("End_Time="))
                 {
-                    t2 = Convert.ToDateTime(txtFileLines[i].Split('=')[1]);
+                    runEndTime = Convert.ToDateTime(txtFileLines[i].Split('=')[1]);
                     // Only a logged End_Time is used. Otherwise the end time falls back to
                     // DateTime.Now after the loop.
-                    testvideovideocapture = true;
+                    endTimeLogged = true;
                 }
 
                 if (txtFileLines[i].Contains("autName="))
                 {
-                    s6 = txtFileLines[i].Split('=')[1];
+                    autName = txtFileLines[i].Split('=')[1];
                 }
                 if (txtFileLines[i].Contains("autType="))
                 {
-                    s7 = txtFileLines[i].Split('=')[1];
+                    autType = txtFileLines[i].Split('=')[1];
                 }
                 if (txtFileLines[i].Contains("mobileOSVersion="))
                 {
@@ -690,11 +689,11 @@ namespace mivoBex
                     }
                 }
             }
-            if (!testvideovideocapture)
+            if (!endTimeLogged)
             {
                 // Without End_Time the report end time is the moment of parsing, not the real end
                 // of the run.
-                t2 = DateTime.Now;
+                runEndTime = DateTime.Now;
             }
             // DTStep is built only for parity with stepNames. Every step-name line needs a
             // matching StepNumber line, or stepNumber[i] is out of range.
@@ -704,16 +703,15 @@ namespace mivoBex
                 DTStep.Rows.Add(stepNumber[i], stepNames[i], stepTags[i], index);
             }
             // The project name is "autName_autType". With neither key present it is just "_".
-            s1 = s6 + "_" + s7;
+            projectName = autName + "_" + autType;
             //append all reports data to dictionary
-            dictSummary.Add("time", t1.ToString());
-            dictSummary.Add("endTime", t2.ToString());
-            dictSummary.Add("projectname", s1);
+            dictSummary.Add("time", runStartTime.ToString());
+            dictSummary.Add("endTime", runEndTime.ToString());
+            dictSummary.Add("projectname", projectName);
             string finalTimes = string.Empty;
             List<string> successesscenario = new List<string>();
             List<string> failurelist = new List<string>();
             int passedscenario = 0;
-            string s12 = string.Empty;
             List<string> successeslist = new List<string>();
             string TCstatus = string.Empty;
             List<string> failurestatus = new List<string>();
@@ -737,14 +735,14 @@ namespace mivoBex
                 string jsonfilepath = Path.Combine(jsonFolder, Path.GetFileName(files[i].Name));
                 string tags = string.Empty;
                 string script = File.ReadAllText(jsonfilepath);
-                JObject o1 = JObject.Parse(script);
+                JObject resultJson = JObject.Parse(script);
                 List<string> steplist = new List<string>();
                 string tcjoinedtags = string.Empty;
                 // Ids are consecutive from the current count of dtTestCases, and they are what
                 // link dtTestSteps rows to their scenario.
                 tcnumber = (dtTestCases.Rows.Count + 1).ToString();
                 List<string> durationtimes = new List<string>();
-                if (o1 != null)
+                if (resultJson != null)
                 {
                     JObject json = JObject.Parse(script);
                     // start and stop are epoch milliseconds (see Epoch2UTCNow). Their difference
@@ -764,17 +762,17 @@ namespace mivoBex
                         {
                             // statusDetails, message or trace may be missing; what is missing
                             // stays empty.
-                            s4 = "";
-                            s5 = "";
-                            JObject j1 = (JObject)o1["statusDetails"];
-                            s4 = (j1["message"]).ToString().TrimStart().TrimEnd();
-                            s5 = (j1["trace"]).ToString().TrimStart().TrimEnd();
+                            failureMessage = "";
+                            failureTrace = "";
+                            JObject statusDetails = (JObject)resultJson["statusDetails"];
+                            failureMessage = (statusDetails["message"]).ToString().TrimStart().TrimEnd();
+                            failureTrace = (statusDetails["trace"]).ToString().TrimStart().TrimEnd();
                         }
                         catch (Exception)
                         {
                         }
                     }
-                    JArray pages = (JArray)o1["labels"];
+                    JArray pages = (JArray)resultJson["labels"];
                     string tempjsontags = "";
                     foreach (JToken t in pages)
                     {
@@ -802,11 +800,11 @@ namespace mivoBex
                         }
                     }
                     string[] stepLengths = stpes.Split('{');
-                    string stepDuration = string.Empty;
+                    string stepName = string.Empty;
                     string stepStatus = string.Empty;
                     string stepMessage = string.Empty;
                     int passescout = 0; int failsscout = 0;
-                    JArray steps = (JArray)o1["steps"];
+                    JArray steps = (JArray)resultJson["steps"];
                     int stepNumberscount = 0;
                     // Steps are numbered from 1 in JSON order. That number must match the
                     // StepNumber values in Report.txt for messages and screenshots to attach.
@@ -815,7 +813,7 @@ namespace mivoBex
                         // failsscout counts every step, not just failures. It is never read below.
                         failsscout = failsscout + 1;
                         stepNumberscount = stepNumberscount + 1;
-                        stepDuration = (t["name"]).ToString().Trim();
+                        stepName = (t["name"]).ToString().Trim();
                         stepStatus = ((t["status"])).ToString().Trim();
                         string stepStartTime = (t["start"]).ToString().Trim();
                         string stepStopTime = (t["stop"]).ToString().Trim();
@@ -828,8 +826,8 @@ namespace mivoBex
                             DateTime stepFisttimeConverted = Epoch2UTCNow(long.Parse((t["start"]).ToString().Trim()));
                             DateTime stepLasttimeConverted = Epoch2UTCNow(long.Parse((t["stop"]).ToString().Trim()));
                             steplist.Add(stepLasttimeConverted.ToString());
-                            TimeSpan dsd = stepLasttimeConverted - stepFisttimeConverted;
-                            string stepdurationNonformated = dsd.ToString();
+                            TimeSpan stepSpan = stepLasttimeConverted - stepFisttimeConverted;
+                            string stepdurationNonformated = stepSpan.ToString();
                             durationtimes.Add(stepdurationNonformated);
                             stepdurationNonformated = TimeFomatConverter(stepdurationNonformated);
                             if (stepStatus.Contains("passed"))
@@ -846,7 +844,6 @@ namespace mivoBex
                             }
 
                             string innerMessage = "";
-                            innerMessage = string.Empty;
                             DataView LogMesages = new DataView(DTLogMessages);
                             // Quotes in the tag and scenario name are doubled for the filter.
                             LogMesages.RowFilter = "[Tag] like '%" + temptags.Replace("'", "''") + "%' AND [TC_index] = '" + ScenarioName.Trim().Replace("'", "''") + "'";
@@ -885,7 +882,7 @@ namespace mivoBex
                                 }
                             }
                             innerMessage = innerMessage.Trim();
-                            dtTestSteps.Rows.Add(tcnumber, stepDuration, stepMessage, Screenshots, innerMessage);
+                            dtTestSteps.Rows.Add(tcnumber, stepName, stepMessage, Screenshots, innerMessage);
                         }
                         if (stepStatus.Contains("broken") || stepStatus.Contains("failed"))
                         {
@@ -901,7 +898,6 @@ namespace mivoBex
                             }
 
                             string innerMessage = "";
-                            innerMessage = string.Empty;
                             DataView LogMesages = new DataView(DTLogMessages);
                             LogMesages.RowFilter = "[Tag] like '%" + temptags.Replace("'", "''") + "%' AND [TC_index] = '" + ScenarioName.Trim().Replace("'", "''") + "'";
                             DataView LogMesages1 = new DataView(LogMesages.ToTable());
@@ -938,8 +934,8 @@ namespace mivoBex
                             // and an "error:" row carrying the scenario message and the
                             // screenshots. The HTML builders find the second row by its "error:"
                             // prefix.
-                            dtTestSteps.Rows.Add(tcnumber, stepDuration, "Failed", "", innerMessage);
-                            dtTestSteps.Rows.Add(tcnumber, "error:" + s4, "Failed", Screenshots, innerMessage);
+                            dtTestSteps.Rows.Add(tcnumber, stepName, "Failed", "", innerMessage);
+                            dtTestSteps.Rows.Add(tcnumber, "error:" + failureMessage, "Failed", Screenshots, innerMessage);
                         }
 
                     }
@@ -986,7 +982,7 @@ namespace mivoBex
                 if (TCstatus != "skipped")
                 {
                     //"id", "feature","Scenario", "info", "time", "status", "message", "stacktrace", "navigationid", "tags"
-                    dtTestCases.Rows.Add(tcnumber, featureName, ScenarioName, featureName, scenarioduration, TCstatus, s4, s5, tcID, tags);
+                    dtTestCases.Rows.Add(tcnumber, featureName, ScenarioName, featureName, scenarioduration, TCstatus, failureMessage, failureTrace, tcID, tags);
                 }
             }
             DataView DT2 = new DataView(DTfeatures);
@@ -1153,12 +1149,11 @@ namespace mivoBex
         /// </summary>
         static public void readJsonForSikuli(string path, string FilePath)
         {
-            string s1 = string.Empty;
+            string featureFile = string.Empty;
             DataTable DTfeatures = new DataTable();
             DTfeatures.Columns.Add("featureinfo"); DTfeatures.Columns.Add("feature"); DTfeatures.Columns.Add("time"); DTfeatures.Columns.Add("total"); DTfeatures.Columns.Add("passed"); DTfeatures.Columns.Add("failed"); DTfeatures.Columns.Add("pending"); DTfeatures.Columns.Add("ignored"); DTfeatures.Columns.Add("skipped"); DTfeatures.Columns.Add("Tags");
-            string s2 = string.Empty; string s3 = string.Empty; string s4 = string.Empty; string s5 = string.Empty;
-            string s6 = string.Empty; string s7 = string.Empty; string s8 = string.Empty; string s9 = string.Empty; string s10 = string.Empty; string s11 = string.Empty;
-            DateTime t1 = new DateTime();
+            string autName = string.Empty; string autType = string.Empty;
+            DateTime runStartTime = new DateTime();
             string[] txtFileLines = null;
             try
             {
@@ -1179,7 +1174,6 @@ namespace mivoBex
             List<string> stepNumber = new List<string>();
             List<string> LogMessages = new List<string>();
             List<string> screenShots = new List<string>();
-            DateTime t2 = DateTime.Now;
             // Report.txt gives the header values as in the Behave reader.
             foreach (string line in txtFileLines)
             {
@@ -1188,15 +1182,15 @@ namespace mivoBex
                 if (line.Contains("User="))
                     dictSummary.Add("user", line.Split('=')[1]);
                 if (line.Contains("autName="))
-                    s6 = line.Split('=')[1];
+                    autName = line.Split('=')[1];
                 if (line.Contains("autType="))
-                    s7 = line.Split('=')[1];
+                    autType = line.Split('=')[1];
                 if (line.Contains("mobileOSVersion="))
                     MobileOS = line.Split('=')[1];
             }
             // The project name is autName_autType, or "_" when Report.txt has neither.
-            string projectName = s6 + "_" + s7;
-            dictSummary.Add("time", t1.ToString());
+            string projectName = autName + "_" + autType;
+            dictSummary.Add("time", runStartTime.ToString());
             dictSummary.Add("projectname", projectName);
             List<string> successesscenario = new List<string>();
             List<string> failurelist = new List<string>();
@@ -1233,7 +1227,7 @@ namespace mivoBex
                         // The feature label is the file name from the scenario location, without
                         // the ":line" part. For example, "features/login.feature:12" gives
                         // "login.feature".
-                        s1 = infopath[infopath.Length - 1].Split(':')[0];
+                        featureFile = infopath[infopath.Length - 1].Split(':')[0];
 
                         foreach (JObject step in test["steps"])
                         {
@@ -1264,7 +1258,7 @@ namespace mivoBex
                             // Seven values fill the SIKULI dtTestCases layout: id, feature,
                             // Scenario, info, status, navigationid, tags. Scenario and info hold
                             // the scenario name, and "failed" maps to "Error" as in the Behave reader.
-                            dtTestCases.Rows.Add(tcnumber, s1, scenario, scenario, scenarioStatus == "failed" ? "Error" : scenarioStatus, tcID, tcjoinedtags);
+                            dtTestCases.Rows.Add(tcnumber, featureFile, scenario, scenario, scenarioStatus == "failed" ? "Error" : scenarioStatus, tcID, tcjoinedtags);
                         }
                     }
                 }
@@ -1276,7 +1270,7 @@ namespace mivoBex
             {
                 // One feature row sums up every file, named after the last scenario's location.
                 // The eight values match the SIKULI dtFeatures columns, which have no time column.
-                dtFeatures.Rows.Add(s1, s1, totalTCs, successesscenario.Count, failurelist.Count, "0", "0", "0");
+                dtFeatures.Rows.Add(featureFile, featureFile, totalTCs, successesscenario.Count, failurelist.Count, "0", "0", "0");
             }
             dictSummary.Add("totalTests", totalTCs.ToString());
             dictSummary.Add("failed", failurelist.Count.ToString());
