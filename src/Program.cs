@@ -272,7 +272,7 @@ namespace mivoBex
                         // for SIKULI and puts message last, and the rows added below match that
                         // narrower layout.
                         readJsonForSikuli(jsonFolder, txtFile);
-                        CreateHTMLReportwithJason();
+                        CreateHTMLReportWithJson();
                     }
                     catch (Exception e)
                     {
@@ -281,12 +281,12 @@ namespace mivoBex
                 }
                 else if (args[0].ToUpper() == "JUnit".ToUpper() && args[1].ToUpper() == "JSON".ToUpper())
                 {
-                    string jSONfiles = args[2];
+                    string reportFolder = args[2];
                     // No extension is added to this name. It is JUnitReport that decides the final
                     // file name.
-                    JUnitReport.reportPath = Path.Combine(jSONfiles, "JsonReport_" + DateTime.Now.ToString("yyyyMMdd_HHmmss"));
+                    JUnitReport.reportPath = Path.Combine(reportFolder, "JsonReport_" + DateTime.Now.ToString("yyyyMMdd_HHmmss"));
                     JUnitReport.CreateColumns();
-                    JUnitReport.ReadXMLAndTextFileConsolidateReport(jSONfiles);
+                    JUnitReport.ReadXMLAndTextFileConsolidateReport(reportFolder);
                     JUnitReport.CreateJSONReport();
                 }
                 else if (args[0].ToUpper() == "JUnit".ToUpper() && args[1].ToUpper() == "EmailAlerts".ToUpper())
@@ -370,41 +370,41 @@ namespace mivoBex
                 }
                 else if (args[0].ToUpper() == "JUnit".ToUpper())
                 {
-                    string xmlFiles = args[2];
-                    JUnitReport.reportPath = Path.Combine(xmlFiles, "MergedReport_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".html");
+                    string reportFolder = args[2];
+                    JUnitReport.reportPath = Path.Combine(reportFolder, "MergedReport_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".html");
                     JUnitReport.CreateColumns();
-                    JUnitReport.ReadXMLAndTextFileConsolidateReport(xmlFiles);
+                    JUnitReport.ReadXMLAndTextFileConsolidateReport(reportFolder);
                     JUnitReport.CreateHTMLReport();
                 }
                 else if (args[0].ToUpper() == "pdfReport".ToUpper())
                 {
-                    string jsonFiles = args[1];
-                    string datafilePath = "";
+                    string xmlPath = args[1];
+                    string pdfPath = "";
                     string ALMFilePath = "";
                     // When an explicit PDF path is given, ALMFilePath stays empty, and
                     // GenerateTextReport receives "".
                     if (args.Length > 2)
                     {
-                        datafilePath = args[2];
+                        pdfPath = args[2];
                     }
                     else
                     {
-                        datafilePath = Directory.GetParent(args[1]) + "\\PdfReport_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".pdf";
+                        pdfPath = Directory.GetParent(args[1]) + "\\PdfReport_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".pdf";
                         ALMFilePath = Directory.GetParent(args[1]) + "\\ALMIntegration_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".txt";
 
                     }
-                    PdfConverter.generatePDFReport(jsonFiles, datafilePath);
-                    PdfConverter.GenerateTextReport(jsonFiles, ALMFilePath);
+                    PdfConverter.generatePDFReport(xmlPath, pdfPath);
+                    PdfConverter.GenerateTextReport(xmlPath, ALMFilePath);
                 }
                 else if (args[0].ToUpper() == "wordReport".ToUpper())
                 {
 
-                    string txtFile = args[1];
+                    string logPath = args[1];
                     string wordreportpath = "";
                     // Without args[2] the report gets the default name below.
-                    if (args.Length > 2 && args[2].Contains("dashboard") && txtFile.Contains(".txt"))
+                    if (args.Length > 2 && args[2].Contains("dashboard") && logPath.Contains(".txt"))
                     {
-                        WordUtil.ReadTestCompleteLog(txtFile);
+                        WordUtil.ReadTestCompleteLog(logPath);
                         WordUtil.createPayload();
                         return;
                     }
@@ -418,35 +418,35 @@ namespace mivoBex
                     }
                     // A .txt input is one log and gives one Word report. Anything else is treated
                     // as a folder, and the merged report is written inside it, ignoring args[2].
-                    if (txtFile.Contains(".txt"))
+                    if (logPath.Contains(".txt"))
                     {
-                        WordUtil.ReadTestCompleteLogAndGenerateWordReport(txtFile, wordreportpath);
+                        WordUtil.ReadTestCompleteLogAndGenerateWordReport(logPath, wordreportpath);
                     }
                     else
                     {
-                        wordreportpath = txtFile + "\\WordReport_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".docx";
-                        WordUtil.ReadTestCompleteLogAndGenerateWordMergedReport(txtFile, wordreportpath);
+                        wordreportpath = logPath + "\\WordReport_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".docx";
+                        WordUtil.ReadTestCompleteLogAndGenerateWordMergedReport(logPath, wordreportpath);
                     }
 
                 }
                 else if (args[0].ToUpper() == "pdfSeparateReport".ToUpper())
                 {
-                    string jsonFiles = args[1];
-                    string datafilePath = "";
+                    string xmlPath = args[1];
+                    string pdfPath = "";
                     string ALMFilePath = "";
                     if (args.Length > 2)
                     {
-                        datafilePath = args[2];
+                        pdfPath = args[2];
                     }
                     else
                     {
                         // Here the PDF target is the parent folder itself.
                         // GenerateSeparatePDFReport is given a directory rather than a file.
-                        datafilePath = Directory.GetParent(args[1]).ToString();
+                        pdfPath = Directory.GetParent(args[1]).ToString();
                         ALMFilePath = Directory.GetParent(args[1]) + "\\ALMIntegration_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".txt";
                     }
-                    PdfConverter.GenerateSeparatePDFReport(jsonFiles, datafilePath);
-                    PdfConverter.GenerateTextReport(jsonFiles, ALMFilePath);
+                    PdfConverter.GenerateSeparatePDFReport(xmlPath, pdfPath);
+                    PdfConverter.GenerateTextReport(xmlPath, ALMFilePath);
                 }
                 else if (args[0].ToUpper() == "TestComplete".ToUpper() && args[1].ToUpper() == "EmailAlerts".ToUpper())
                 {
@@ -1834,7 +1834,7 @@ namespace mivoBex
         /// Builds the Sikuli HTML report from dictSummary and the shared tables, writes it to
         /// reportPath, and leaves the compact mail table in emailBody.
         /// </summary>
-        public static void CreateHTMLReportwithJason()
+        public static void CreateHTMLReportWithJson()
         {
             string projectName = dictSummary["projectname"];
             string FeatureTittle = projectName + " Test Execution Report";
@@ -2307,15 +2307,15 @@ namespace mivoBex
             string pending = dictSummary["pending"];
             string ignored = dictSummary["ignored"];
             string skipped = dictSummary["skipped"];
-            string ps = "na";
-            string av = "na";
-            string apkey = "na";
-            string psKey = "na";
+            string platformVersion = "na";
+            string appVersion = "na";
+            string appVersionKey = "na";
+            string platformVersionKey = "na";
             string endtime = "na"; // default value for normal execution engine
             // The keys are read in sequence inside one try, so the first missing key leaves it and
             // the rest keep their "na" default. For NUnit, endTime is missing, so even version
             // keys that are present are skipped.
-            try { endtime = dictSummary["endTime"]; ps = dictSummary["platformVersion"]; av = dictSummary["appVersion"]; apkey = dictSummary["appVersionKey"]; psKey = dictSummary["platformVersionKey"]; } catch (Exception) { }
+            try { endtime = dictSummary["endTime"]; platformVersion = dictSummary["platformVersion"]; appVersion = dictSummary["appVersion"]; appVersionKey = dictSummary["appVersionKey"]; platformVersionKey = dictSummary["platformVersionKey"]; } catch (Exception) { }
             string osVersion = "";
             string user = "";
             try { osVersion = dictSummary["os-version"]; } catch { }
@@ -2373,14 +2373,14 @@ namespace mivoBex
             emailBodyHTML.AppendLine("<h2> Test Environment Info:</h2>");
             emailBodyHTML.AppendLine("<table class=\"testEvents\">");
             emailBodyHTML.AppendLine("<tr>");
-            // The psKey header is paired with the platform version value, and the apkey header
-            // with the app version value.
-            emailBodyHTML.AppendLine("<th>" + psKey + "</th>");
-            emailBodyHTML.AppendLine(" <td>" + ps + "</td>");
+            // The platformVersionKey header is paired with the platform version value, and the
+            // appVersionKey header with the app version value.
+            emailBodyHTML.AppendLine("<th>" + platformVersionKey + "</th>");
+            emailBodyHTML.AppendLine(" <td>" + platformVersion + "</td>");
             emailBodyHTML.AppendLine("</tr>");
             emailBodyHTML.AppendLine("<tr>");
-            emailBodyHTML.AppendLine("<th>" + apkey + "</th>");
-            emailBodyHTML.AppendLine("<td>" + av + "</td>");
+            emailBodyHTML.AppendLine("<th>" + appVersionKey + "</th>");
+            emailBodyHTML.AppendLine("<td>" + appVersion + "</td>");
             emailBodyHTML.AppendLine("</tr>");
             emailBodyHTML.AppendLine("<tr>");
             emailBodyHTML.AppendLine("<th>URL</th>");
