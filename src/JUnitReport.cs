@@ -36,8 +36,6 @@ namespace mivoBex
         /// </summary>
         public static void ReadHtmlReportData(string reportpath)
         {
-            DirectoryInfo DI = new DirectoryInfo(reportpath);
-
             // Retrieve the list of folder
             List<string> reportFolders = Directory.GetDirectories(reportpath, "Run*", SearchOption.TopDirectoryOnly).ToList();
             // Sorts newest first by creation time, since b is compared to a.
@@ -89,8 +87,8 @@ namespace mivoBex
             {
                 // Example: 7 passed and 3 failed give "70" and "30". Rounding each share on its
                 // own can make the two sum to 99 or 101.
-                passpercentage = (Math.Round(Convert.ToDouble((100 * passed) / (double)overall))).ToString();
-                failpercentage = (Math.Round(Convert.ToDouble((100 * failed) / (double)overall))).ToString();
+                passpercentage = Math.Round((100 * passed) / (double)overall).ToString();
+                failpercentage = Math.Round((100 * failed) / (double)overall).ToString();
             }
             // Same file as htmlReport. It is kept in a static field for SendEmail to attach.
             attachmentFilename = Directory.GetFiles(latestfolder, "*.html").FirstOrDefault();
@@ -426,7 +424,7 @@ namespace mivoBex
                 // The duration label is split on spaces into hour, minute and second parts, and
                 // the seconds part is cut at '+'. It must have at least three parts and a '+' in
                 // the third, or this throws and the catch below leaves dictSummary unfilled.
-                string[] eE = doc.DocumentNode.SelectSingleNode("//span[@class='duration right label']").InnerText.Split(' ');
+                string[] durationParts = doc.DocumentNode.SelectSingleNode("//span[@class='duration right label']").InnerText.Split(' ');
 
                 // Requires at least four space-separated words in the start time. time and
                 // durationSplits are not used after this point.
@@ -437,9 +435,9 @@ namespace mivoBex
                 // formats.
                 DateTime parsedDate = Convert.ToDateTime(starttime);
 
-                DateTime newDate = parsedDate.AddHours(Convert.ToDouble(Regex.Match(eE[0], @"\d+").Value));
-                newDate = newDate.AddMinutes(Convert.ToDouble(Regex.Match(eE[1], @"\d+").Value));
-                newDate = newDate.AddSeconds(Convert.ToDouble(Regex.Match(eE[2].Substring(0, eE[2].IndexOf('+')), @"\d+").Value));
+                DateTime newDate = parsedDate.AddHours(Convert.ToDouble(Regex.Match(durationParts[0], @"\d+").Value));
+                newDate = newDate.AddMinutes(Convert.ToDouble(Regex.Match(durationParts[1], @"\d+").Value));
+                newDate = newDate.AddSeconds(Convert.ToDouble(Regex.Match(durationParts[2].Substring(0, durationParts[2].IndexOf('+')), @"\d+").Value));
 
                 // Add throws on duplicate keys, so calling this method twice without clearing
                 // dictSummary fails here and the catch only prints the exception.
@@ -456,8 +454,8 @@ namespace mivoBex
                 dictSummary.Add("succeeded", Passed.ToString());
                 if (overallTests > 0)
                 {
-                    dictSummary.Add("percentage", (Math.Round(Convert.ToDouble((100 * Passed) / (double)overallTests))).ToString());
-                    dictSummary.Add("failpercentage", (Math.Round(Convert.ToDouble((100 * overallFailed) / (double)overallTests))).ToString());
+                    dictSummary.Add("percentage", Math.Round((100 * Passed) / (double)overallTests).ToString());
+                    dictSummary.Add("failpercentage", Math.Round((100 * overallFailed) / (double)overallTests).ToString());
                 }
                 else
                 {
@@ -478,7 +476,7 @@ namespace mivoBex
             string projectName = dictSummary["projectname"];
             string htmlTitle = projectName + " Test Execution Report";
             string assembly = projectName + ".dll";
-            string date1 = dictSummary["time"];
+            string startTime = dictSummary["time"];
             string duration = dictSummary["duration"];
             string percentage = dictSummary["percentage"];
             string failpercentage = dictSummary["failpercentage"];
@@ -493,7 +491,7 @@ namespace mivoBex
             string osVersion = dictSummary["os-version"];
             string user = dictSummary["user"];
 
-            string result = string.Empty; ;
+            string result = string.Empty;
 
             // String comparison of two counts. Zero tests with zero passed also reads as "all
             // tests passed".
@@ -550,7 +548,7 @@ namespace mivoBex
             htmlResult.AppendLine("<h1 class=\"h1_heading\" > " + htmlTitle + " </h1>");
             htmlResult.AppendLine("<ul class=\"ul_heading\">");
             htmlResult.AppendLine("<li>Project: " + projectName + "</li>");
-            htmlResult.AppendLine("<li>Start Time: " + date1 + "</li>");
+            htmlResult.AppendLine("<li>Start Time: " + startTime + "</li>");
             if (browserNAme != "")
             {
                 htmlResult.AppendLine("<li>Browser Name: " + browserNAme + "</li>");
@@ -674,7 +672,7 @@ namespace mivoBex
                 // Per-feature rate from the "passed" and "total" columns; a feature with zero
                 // scenarios divides 0 by 0.0, giving NaN, and Convert.ToInt32 on "NaN" below
                 // throws. Example: 3 passed of 4 gives 75, so a 150px bar.
-                string subpercentage = (Math.Round(Convert.ToDouble((100 * Convert.ToInt32(dtFeatures.Rows[i]["passed"])) / (double)Convert.ToInt32(dtFeatures.Rows[i]["total"])))).ToString();
+                string subpercentage = Math.Round((100 * Convert.ToInt32(dtFeatures.Rows[i]["passed"])) / (double)Convert.ToInt32(dtFeatures.Rows[i]["total"])).ToString();
                 htmlResult.AppendLine("<tr>");
                 htmlResult.AppendLine("<td><a href = \"#f-1120906331\" > " + dtFeatures.Rows[i]["feature"] + " </a></td>");
                 htmlResult.AppendLine("<td>");
@@ -691,17 +689,17 @@ namespace mivoBex
                 {
                     // subpercentage is reused for each later bar, so the cell text above stays the
                     // pass rate while each bar gets its own share.
-                    subpercentage = (Math.Round(Convert.ToDouble((100 * Convert.ToInt32(dtFeatures.Rows[i]["failed"])) / (double)Convert.ToInt32(dtFeatures.Rows[i]["total"])))).ToString();
+                    subpercentage = Math.Round((100 * Convert.ToInt32(dtFeatures.Rows[i]["failed"])) / (double)Convert.ToInt32(dtFeatures.Rows[i]["total"])).ToString();
                     htmlResult.AppendLine("<td><a class=\"bar colorFailed\" style=\"width: " + Convert.ToInt32(subpercentage) * (2) + "px;\" title=\"" + dtFeatures.Rows[i]["failed"] + " failed\" href=\"#error_summary\"/></td>");
                 }
                 if (dtFeatures.Rows[i]["pending"].ToString() != "0")
                 {
-                    subpercentage = (Math.Round(Convert.ToDouble((100 * Convert.ToInt32(dtFeatures.Rows[i]["pending"])) / (double)Convert.ToInt32(dtFeatures.Rows[i]["total"])))).ToString();
+                    subpercentage = Math.Round((100 * Convert.ToInt32(dtFeatures.Rows[i]["pending"])) / (double)Convert.ToInt32(dtFeatures.Rows[i]["total"])).ToString();
                     htmlResult.AppendLine("<td><a class=\"bar colorPending\" style=\"width: " + Convert.ToInt32(subpercentage) * (2) + "px;\" title=\"" + dtFeatures.Rows[i]["pending"] + " pending\"/></td>");
                 }
                 if (dtFeatures.Rows[i]["skipped"].ToString() != "0")
                 {
-                    subpercentage = (Math.Round(Convert.ToDouble((100 * Convert.ToInt32(dtFeatures.Rows[i]["skipped"])) / (double)Convert.ToInt32(dtFeatures.Rows[i]["total"])))).ToString();
+                    subpercentage = Math.Round((100 * Convert.ToInt32(dtFeatures.Rows[i]["skipped"])) / (double)Convert.ToInt32(dtFeatures.Rows[i]["total"])).ToString();
                     htmlResult.AppendLine("<td><a class=\"bar colorSkipped\" style=\"width: " + Convert.ToInt32(subpercentage) * (2) + "px;\" title=\"" + dtFeatures.Rows[i]["skipped"] + " skipped\"/></td>");
                 }
                 htmlResult.AppendLine("</tr>    ");
@@ -966,7 +964,7 @@ namespace mivoBex
             string osVersion = dictSummary["os-version"];
             string user = dictSummary["user"];
 
-            string result = string.Empty; ;
+            string result = string.Empty;
 
             if (totalTests == succeeded)
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using mivoBex;
 using System.Text;
 using HtmlAgilityPack;
 using System.Text.RegularExpressions;
@@ -261,7 +260,7 @@ namespace mivoBex
         /// </summary>
         public static void readCsvForKB(string path)
         {
-            string[] filenames = Directory.GetFiles(Path.Combine(path), "*.csv");
+            string[] filenames = Directory.GetFiles(path, "*.csv");
             for (int i = 0; i < filenames.Length; i++)
             {
                 int start = 0;
@@ -272,8 +271,8 @@ namespace mivoBex
                         // A plain comma split with no quote handling. A field that contains a
                         // comma shifts the later columns. Each data line needs at least four
                         // fields, or indexing throws.
-                        string[] row1 = line.Split(',');
-                        NUnitMergedReport.dtCSVReportsForKB.Rows.Add(row1[0], row1[1], row1[2],row1[3]);
+                        string[] fields = line.Split(',');
+                        NUnitMergedReport.dtCSVReportsForKB.Rows.Add(fields[0], fields[1], fields[2],fields[3]);
                     }
                     start++;
                 }
