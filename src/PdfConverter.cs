@@ -32,7 +32,6 @@ namespace mivoBex
             // root\logs\result.xml gives root\Screenshots\.
             string ScreenShotFolderPath = Directory.GetParent(Directory.GetParent(xmlPath).ToString()).ToString() + "\\Screenshots\\";
 
-            String pdfText = pdfPath;
             try
             {
                 int sceanarioOutlinesPassed = 0;
@@ -49,14 +48,14 @@ namespace mivoBex
                 int manualStepsCount = 0;
 
                 // FileMode.Create overwrites an existing report at the same path.
-                using (FileStream stream = new FileStream(pdfText, FileMode.Create, FileAccess.Write, FileShare.None))
+                using (FileStream stream = new FileStream(pdfPath, FileMode.Create, FileAccess.Write, FileShare.None))
                 {
-                    using (Document doc1 = new Document())
+                    using (Document pdfDocument = new Document())
                     {
 
-                        using (PdfWriter writer = PdfWriter.GetInstance(doc1, stream))
+                        using (PdfWriter writer = PdfWriter.GetInstance(pdfDocument, stream))
                         {
-                            doc1.Open();
+                            pdfDocument.Open();
                             // Every banner and table is fixed at 500 points wide, so all blocks
                             // line up on the page.
                             PdfPTable table = writeParagraph("Test Execution Report", BaseColor.White, 30, BaseColor.Gray);
@@ -65,7 +64,7 @@ namespace mivoBex
                             table.LockedWidth = true;
                             float[] widths = new float[] { 500f };
                             table.SetWidths(widths);
-                            doc1.Add(table);
+                            pdfDocument.Add(table);
 
 
                             bool fail = false;
@@ -76,7 +75,7 @@ namespace mivoBex
                             table12.SetWidths(widths);
                             table12.SpacingBefore = 30f;
                             table12.SpacingAfter = 5f;
-                            doc1.Add(table12);
+                            pdfDocument.Add(table12);
 
                             PdfPTable table1 = new PdfPTable(9);
 
@@ -112,12 +111,12 @@ namespace mivoBex
 
                             // A row counts as skipped when its second child is a skippedTest
                             // element.
-                            XmlNodeList oNodeList1 = doc.SelectNodes("//*[@type='scenariooutline']//*[@type='row']");
-                            foreach (XmlNode oNode1 in oNodeList1)
+                            XmlNodeList rowNodes = doc.SelectNodes("//*[@type='scenariooutline']//*[@type='row']");
+                            foreach (XmlNode rowNode in rowNodes)
                             {
                                 // FirstChild.NextSibling is read without a check, so a row with
                                 // fewer than two children throws here.
-                                if (oNode1.Name == "test" && oNode1.FirstChild.NextSibling.Name == "skippedTest")
+                                if (rowNode.Name == "test" && rowNode.FirstChild.NextSibling.Name == "skippedTest")
                                 {
                                     skippedScenariosCount = skippedScenariosCount + 1;
                                 }
@@ -150,17 +149,17 @@ namespace mivoBex
                             {
                                 if (oNode.Name == "test")
                                 {
-                                    if (oNode.Attributes["type"].Value.ToString() == "testcase")
+                                    if (oNode.Attributes["type"].Value == "testcase")
                                     {
                                         foreach (XmlNode node in oNode.ChildNodes)
                                         {
                                             if (node.Name == "prolog")
                                             {
-                                                startTime = DateTime.Parse(node.Attributes["time"].Value.ToString());
+                                                startTime = DateTime.Parse(node.Attributes["time"].Value);
                                             }
                                             if (node.Name == "epilog")
                                             {
-                                                endTime = DateTime.Parse(node.Attributes["time"].Value.ToString());
+                                                endTime = DateTime.Parse(node.Attributes["time"].Value);
                                             }
                                         }
                                         // The duration uses the testcase's last prolog and epilog
@@ -169,7 +168,7 @@ namespace mivoBex
                                         duration = endTime - startTime;
                                         durationInTimeFormat = Program.TimeFomatConverter(duration.ToString());
                                     }
-                                    if (oNode.Attributes["type"].Value.ToString() == "scenariooutline" && oNode.ChildNodes.Count > 0)
+                                    if (oNode.Attributes["type"].Value == "scenariooutline" && oNode.ChildNodes.Count > 0)
                                     {
                                         foreach (XmlNode node1 in oNode.ChildNodes)
                                         {
@@ -177,7 +176,7 @@ namespace mivoBex
                                             {
                                                 foreach (XmlNode node2 in node1.ChildNodes)
                                                 {
-                                                    if (node2.Name == "test" && node2.Attributes["type"].Value.ToString() == "step" && node2.ChildNodes.Count > 0)
+                                                    if (node2.Name == "test" && node2.Attributes["type"].Value == "step" && node2.ChildNodes.Count > 0)
                                                     {
                                                         foreach (XmlNode node3 in node2.ChildNodes)
                                                         {
@@ -195,7 +194,7 @@ namespace mivoBex
                                                                     // A message only counts when it has children.
                                                                     // ERROR/FATAL counts the step as failed and any
                                                                     // other type counts it as passed.
-                                                                    if (node3.Attributes["type"].Value.ToString() == "ERROR" || node3.Attributes["type"].Value.ToString() == "FATAL")
+                                                                    if (node3.Attributes["type"].Value == "ERROR" || node3.Attributes["type"].Value == "FATAL")
                                                                     {
                                                                         faildStepsCount++;
                                                                         isStepsFailed = true;
@@ -220,7 +219,7 @@ namespace mivoBex
                                                                             // any message already counted for the same step, so
                                                                             // one step can add more than one to the failed
                                                                             // tally.
-                                                                            if (node4.Attributes["type"].Value.ToString() == "ERROR" || node4.Attributes["type"].Value.ToString() == "FAIL")
+                                                                            if (node4.Attributes["type"].Value == "ERROR" || node4.Attributes["type"].Value == "FAIL")
                                                                             {
                                                                                 faildStepsCount++;
                                                                                 isStepsFailed = true;
@@ -241,7 +240,7 @@ namespace mivoBex
                                                     }
                                                     // Skipped steps are skippedTest elements typed
                                                     // "step" that sit directly inside a row.
-                                                    if (node2.Name == "skippedTest" && node2.Attributes["type"].Value.ToString() == "step")
+                                                    if (node2.Name == "skippedTest" && node2.Attributes["type"].Value == "step")
                                                     {
                                                         skippedStepsCount++;
                                                         fail = true;
@@ -298,7 +297,7 @@ namespace mivoBex
                             table1.AddCell(faildStepsCount.ToString());
                             table1.AddCell(skippedStepsCount.ToString());
 
-                            doc1.Add(table1);
+                            pdfDocument.Add(table1);
 
 
                             PdfPTable table2 = new PdfPTable(3);
@@ -316,7 +315,7 @@ namespace mivoBex
                             table2.AddCell(startTime.ToString());
                             table2.AddCell(endTime.ToString());
                             table2.AddCell(durationInTimeFormat);
-                            doc1.Add(table2);
+                            pdfDocument.Add(table2);
 
 
                             PdfPTable tab = writeParagraph("Test Execution Detailed Report", BaseColor.White, 15, BaseColor.Gray);
@@ -326,7 +325,7 @@ namespace mivoBex
                             tab.SetWidths(widths);
                             tab.SpacingBefore = 20f;
                             tab.SpacingAfter = 20f;
-                            doc1.Add(tab);
+                            pdfDocument.Add(tab);
                             string statusOfTest = "";
                             string scenarioInputFile = "";
 
@@ -341,9 +340,9 @@ namespace mivoBex
                                 string osnm = "";
                                 if (oNode.Name == "test")
                                 {
-                                    if (oNode.Attributes["type"].Value.ToString() == "scenariooutline")
+                                    if (oNode.Attributes["type"].Value == "scenariooutline")
                                     {
-                                        bool stwrite1 = false;
+                                        bool stepRowsWritten = false;
                                         // dtTestCaseDetails is static and shared by all three
                                         // report methods. Clearing it here keeps rows from the
                                         // previous scenario out of this scenario's table.
@@ -369,7 +368,7 @@ namespace mivoBex
                                                 string stepOutcome = "";
                                                 if (oNode2.Name == "prolog")
                                                 {
-                                                    scenarioStartTime = DateTime.Parse(oNode2.Attributes["time"].Value.ToString());
+                                                    scenarioStartTime = DateTime.Parse(oNode2.Attributes["time"].Value);
                                                 }
 
 
@@ -378,7 +377,7 @@ namespace mivoBex
                                                     // The outline duration is measured from its last
                                                     // prolog seen up to its epilog. A missing prolog
                                                     // leaves the start at DateTime's default.
-                                                    scenarioDuration = DateTime.Parse(oNode2.Attributes["time"].Value.ToString()) - scenarioStartTime;
+                                                    scenarioDuration = DateTime.Parse(oNode2.Attributes["time"].Value) - scenarioStartTime;
                                                     dur = Program.TimeFomatConverter(scenarioDuration.ToString());
                                                     osnm = "Duration : " + dur;
                                                 }
@@ -393,7 +392,7 @@ namespace mivoBex
                                                             // the prolog text, the collected observation, the
                                                             // result, the screenshot file name and the formatted
                                                             // duration.
-                                                            if (oNode3.Attributes["type"].Value.ToString() == "step")
+                                                            if (oNode3.Attributes["type"].Value == "step")
                                                             {
                                                                 if (oNode3.ChildNodes.Count > 0)
                                                                 {
@@ -456,12 +455,12 @@ namespace mivoBex
                                                                             stepOutcome = oNode4.FirstChild.InnerText;
                                                                             // The step start time comes from the prolog. The
                                                                             // epilog time below is taken relative to it.
-                                                                            stepStartTime = DateTime.Parse(oNode4.Attributes["time"].Value.ToString());
+                                                                            stepStartTime = DateTime.Parse(oNode4.Attributes["time"].Value);
 
                                                                         }
                                                                         if (oNode4.Name == "epilog")
                                                                         {
-                                                                            stepDuration = DateTime.Parse(oNode4.Attributes["time"].Value.ToString()) - stepStartTime;
+                                                                            stepDuration = DateTime.Parse(oNode4.Attributes["time"].Value) - stepStartTime;
 
                                                                             stepDurationText = Program.TimeFomatConverter(stepDuration.ToString());
                                                                         }
@@ -473,7 +472,7 @@ namespace mivoBex
                                                                                 // step stops. Any epilog after that message is not
                                                                                 // read, so the Duration cell stays empty for that
                                                                                 // step.
-                                                                                if (oNode4.Attributes["type"].Value.ToString() == "ERROR" || oNode4.Attributes["type"].Value.ToString() == "FATAL")
+                                                                                if (oNode4.Attributes["type"].Value == "ERROR" || oNode4.Attributes["type"].Value == "FATAL")
                                                                                 {
                                                                                     statusOfTest = "Failed";
                                                                                     break;
@@ -500,7 +499,7 @@ namespace mivoBex
                                                                                         // A verification result of ERROR or FAIL marks the
                                                                                         // step failed. Any other verification result leaves
                                                                                         // the status unchanged.
-                                                                                        if (oNode5.Attributes["type"].Value.ToString() == "ERROR" || oNode5.Attributes["type"].Value.ToString() == "FAIL")
+                                                                                        if (oNode5.Attributes["type"].Value == "ERROR" || oNode5.Attributes["type"].Value == "FAIL")
                                                                                         {
                                                                                             statusOfTest = "Failed";
                                                                                             break;
@@ -539,7 +538,7 @@ namespace mivoBex
                                                                 statusOfTest = "Passed";
                                                                 scenarioInputFile = "";
                                                                 observation = "";
-                                                                stwrite1 = true;
+                                                                stepRowsWritten = true;
                                                             }
                                                         }
 
@@ -579,7 +578,7 @@ namespace mivoBex
                                                             }
                                                         }
 
-                                                        else if (oNode3.Name == "skippedTest" && oNode3.Attributes["type"].Value.ToString() == "step")
+                                                        else if (oNode3.Name == "skippedTest" && oNode3.Attributes["type"].Value == "step")
                                                         {
                                                             statusOfTest = "Skipped";
                                                             stepOutcome = oNode3.FirstChild.InnerText;
@@ -598,7 +597,7 @@ namespace mivoBex
                                                             // step.
                                                             observation = "";
                                                             statusOfTest = "Passed";
-                                                            stwrite1 = true;
+                                                            stepRowsWritten = true;
                                                         }
                                                     }
                                                 }
@@ -610,7 +609,7 @@ namespace mivoBex
                                         // The heading and the step table are written only when at
                                         // least one step or skipped step row was produced for this
                                         // outline.
-                                        if (stwrite1)
+                                        if (stepRowsWritten)
                                         {
                                             // The right-hand header cell holds "Duration : " plus
                                             // the outline's prolog-to-epilog time. It stays empty
@@ -627,7 +626,7 @@ namespace mivoBex
 
                                             table2ScenarioTable.SpacingAfter = 20f;
                                             table2ScenarioTable.SpacingBefore = 20f;
-                                            doc1.Add(table2ScenarioTable);
+                                            pdfDocument.Add(table2ScenarioTable);
                                             PdfPTable table4 = null;
 
                                             table4 = new PdfPTable(7);
@@ -738,7 +737,7 @@ namespace mivoBex
                                                 table4.AddCell(new PdfPCell(new Phrase(dtTestCaseDetails.Rows[i]["Duration"].ToString(), setFontSize(8))));
                                             }
 
-                                            doc1.Add(table4);
+                                            pdfDocument.Add(table4);
                                         }
                                     }
                                 }
@@ -749,10 +748,10 @@ namespace mivoBex
 
 
 
-                            // doc1.Close is called while the writer is still open so that the PDF
+                            // pdfDocument.Close is called while the writer is still open so that the PDF
                             // is finished before the using blocks dispose the writer and the
                             // stream.
-                            doc1.Close();
+                            pdfDocument.Close();
 
                         }
                     }
@@ -835,9 +834,9 @@ namespace mivoBex
                     {
                     if (oNode.Name == "test")
                     {
-                        if (oNode.Attributes["type"].Value.ToString() == "scenariooutline")
+                        if (oNode.Attributes["type"].Value == "scenariooutline")
                         {
-                            bool stwrite1 = false;
+                            bool stepRowsWritten = false;
                             dtTestCaseDetails.Rows.Clear();
 
                             // The heading is built now but added to the document only after the
@@ -869,7 +868,7 @@ namespace mivoBex
                                         {
                                             if (oNode3.Name == "test")
                                             {
-                                                if (oNode3.Attributes["type"].Value.ToString() == "step")
+                                                if (oNode3.Attributes["type"].Value == "step")
                                                 {
                                                     if (oNode3.ChildNodes.Count > 0)
                                                     {
@@ -919,7 +918,7 @@ namespace mivoBex
                                                             {
                                                                 if (oNode4.ChildNodes.Count > 0)
                                                                 {
-                                                                    if (oNode4.Attributes["type"].Value.ToString() == "ERROR" || oNode4.Attributes["type"].Value.ToString() == "FATAL")
+                                                                    if (oNode4.Attributes["type"].Value == "ERROR" || oNode4.Attributes["type"].Value == "FATAL")
                                                                     {
                                                                         statusOfTest = "Failed";
                                                                         break;
@@ -938,7 +937,7 @@ namespace mivoBex
                                                                 {
                                                                     // A verification result of ERROR or FAIL marks the
                                                                     // step failed.
-                                                                    if (oNode5.Name == "scriptedVerificationResult" && (oNode5.Attributes["type"].Value.ToString() == "ERROR" || oNode5.Attributes["type"].Value.ToString() == "FAIL"))
+                                                                    if (oNode5.Name == "scriptedVerificationResult" && (oNode5.Attributes["type"].Value == "ERROR" || oNode5.Attributes["type"].Value == "FAIL"))
                                                                     {
                                                                         statusOfTest = "Failed";
                                                                         break;
@@ -965,7 +964,7 @@ namespace mivoBex
                                                     statusOfTest = "Passed";
                                                     scenarioInputFile = "";
                                                     observation = "";
-                                                    stwrite1 = true;
+                                                    stepRowsWritten = true;
                                                 }
                                             }
 
@@ -1005,7 +1004,7 @@ namespace mivoBex
                                                 }
                                             }
 
-                                            else if (oNode3.Name == "skippedTest" && oNode3.Attributes["type"].Value.ToString() == "step")
+                                            else if (oNode3.Name == "skippedTest" && oNode3.Attributes["type"].Value == "step")
                                             {
                                                 statusOfTest = "Skipped";
                                                 startColumn = oNode3.FirstChild.InnerText;
@@ -1016,7 +1015,7 @@ namespace mivoBex
                                                 dtTestCaseDetails.Rows.Add(stepObservation, startColumn, observation, statusOfTest, "NA");
                                                 observation = "";
                                                 statusOfTest = "Passed";
-                                                stwrite1 = true;
+                                                stepRowsWritten = true;
                                             }
                                         }
                                     }
@@ -1025,7 +1024,7 @@ namespace mivoBex
                             }
 
 
-                            if (stwrite1)
+                            if (stepRowsWritten)
                             {
                                 pdfText = pdfPath;
                                 string xmlFileNameString = "";
@@ -1070,19 +1069,19 @@ namespace mivoBex
                                 int skippedStepsCount;
                                 using (FileStream stream = new FileStream(pdfText, FileMode.Create, FileAccess.Write, FileShare.None))
                                 {
-                                    using (Document doc1 = new Document())
+                                    using (Document pdfDocument = new Document())
                                     {
 
-                                        using (PdfWriter writer = PdfWriter.GetInstance(doc1, stream))
+                                        using (PdfWriter writer = PdfWriter.GetInstance(pdfDocument, stream))
                                         {
-                                            doc1.Open();
+                                            pdfDocument.Open();
                                             PdfPTable table = writeParagraph("Test Execution Report", BaseColor.White, 30, BaseColor.Gray);
 
                                             table.TotalWidth = 500f;
                                             table.LockedWidth = true;
                                             
                                             table.SetWidths(widthsReport);
-                                            doc1.Add(table);
+                                            pdfDocument.Add(table);
 
 
                                             PdfPTable table12 = writeParagraph("Test Result Summary", BaseColor.White, 15, BaseColor.Gray);
@@ -1092,7 +1091,7 @@ namespace mivoBex
                                             table12.SetWidths(widthsReport);
                                             table12.SpacingBefore = 30f;
                                             table12.SpacingAfter = 5f;
-                                            doc1.Add(table12);
+                                            pdfDocument.Add(table12);
 
                                             PdfPTable table1 = new PdfPTable(8);
 
@@ -1125,10 +1124,10 @@ namespace mivoBex
                                             // These whole-document tallies are computed for every
                                             // file. The table below shows per-scenario counts
                                             // instead.
-                                            XmlNodeList oNodeList1 = doc.SelectNodes("//*[@type='scenariooutline']//*[@type='row']");
-                                            foreach (XmlNode oNode1 in oNodeList1)
+                                            XmlNodeList rowNodes = doc.SelectNodes("//*[@type='scenariooutline']//*[@type='row']");
+                                            foreach (XmlNode rowNode in rowNodes)
                                             {
-                                                if (oNode1.Name == "test" && oNode1.FirstChild.NextSibling.Name == "skippedTest")
+                                                if (rowNode.Name == "test" && rowNode.FirstChild.NextSibling.Name == "skippedTest")
                                                 {
                                                     skippedScenariosCount = skippedScenariosCount + 1;
                                                 }
@@ -1152,23 +1151,23 @@ namespace mivoBex
                                             {
                                                 if (oNode2.Name == "test")
                                                 {
-                                                    if (oNode2.Attributes["type"].Value.ToString() == "testcase")
+                                                    if (oNode2.Attributes["type"].Value == "testcase")
                                                     {
                                                         foreach (XmlNode node in oNode2.ChildNodes)
                                                         {
                                                             if (node.Name == "prolog")
                                                             {
-                                                                startTime = DateTime.Parse(node.Attributes["time"].Value.ToString());
+                                                                startTime = DateTime.Parse(node.Attributes["time"].Value);
                                                             }
                                                             if (node.Name == "epilog")
                                                             {
-                                                                endTime = DateTime.Parse(node.Attributes["time"].Value.ToString());
+                                                                endTime = DateTime.Parse(node.Attributes["time"].Value);
                                                             }
                                                         }
                                                         duration = endTime - startTime;
                                                         durationInTimeFormat = Program.TimeFomatConverter(duration.ToString());
                                                     }
-                                                    if (oNode2.Attributes["type"].Value.ToString() == "scenariooutline" && oNode2.ChildNodes.Count > 0)
+                                                    if (oNode2.Attributes["type"].Value == "scenariooutline" && oNode2.ChildNodes.Count > 0)
                                                     {
                                                         foreach (XmlNode node1 in oNode2.ChildNodes)
                                                         {
@@ -1176,7 +1175,7 @@ namespace mivoBex
                                                             {
                                                                 foreach (XmlNode node2 in node1.ChildNodes)
                                                                 {
-                                                                    if (node2.Name == "test" && node2.Attributes["type"].Value.ToString() == "step" && node2.ChildNodes.Count > 0)
+                                                                    if (node2.Name == "test" && node2.Attributes["type"].Value == "step" && node2.ChildNodes.Count > 0)
                                                                     {
                                                                         foreach (XmlNode node3 in node2.ChildNodes)
                                                                         {
@@ -1184,7 +1183,7 @@ namespace mivoBex
                                                                             {
                                                                                 if (node3.ChildNodes.Count > 0)
                                                                                 {
-                                                                                    if (node3.Attributes["type"].Value.ToString() == "ERROR" || node3.Attributes["type"].Value.ToString() == "FATAL")
+                                                                                    if (node3.Attributes["type"].Value == "ERROR" || node3.Attributes["type"].Value == "FATAL")
                                                                                     {
                                                                                         faildStepsCount++;
                                                                                     }
@@ -1202,7 +1201,7 @@ namespace mivoBex
                                                                         }
 
                                                                     }
-                                                                    if (node2.Name == "skippedTest" && node2.Attributes["type"].Value.ToString() == "step")
+                                                                    if (node2.Name == "skippedTest" && node2.Attributes["type"].Value == "step")
                                                                     {
                                                                         skippedStepsCount++;
                                                                     }
@@ -1228,7 +1227,7 @@ namespace mivoBex
                                             // The summary counts are rebuilt from this outline's
                                             // rows only. The file counts as one test case, which
                                             // is failed if any row failed.
-                                            if (stwrite1)
+                                            if (stepRowsWritten)
                                             {
                                                 int iteratedTestCases = 1;
                                                 sceanarioOutlinesPassed = 1;
@@ -1288,13 +1287,13 @@ namespace mivoBex
                                                 table1.AddCell(skippedStepsCount.ToString());
                                                 table1.AddCell(manualStepsCountScenario.ToString());
 
-                                                doc1.Add(table1);
+                                                pdfDocument.Add(table1);
                                                 // The detailed banner follows the summary table.
-                                                doc1.Add(tab1);
+                                                pdfDocument.Add(tab1);
 
                                                 // The scenario heading comes after the detailed
                                                 // banner, just before the step table.
-                                                doc1.Add(table2ScenarioTable);
+                                                pdfDocument.Add(table2ScenarioTable);
 
                                                 PdfPTable table2 = null;
 
@@ -1384,12 +1383,12 @@ namespace mivoBex
 
                                                 }
 
-                                                doc1.Add(table2);
+                                                pdfDocument.Add(table2);
                                             }
                                             // Each scenario's document is closed inside its own
                                             // using blocks, so every file is complete before the
                                             // next outline starts.
-                                            doc1.Close();
+                                            pdfDocument.Close();
 
                                         }
                                     }
@@ -1435,10 +1434,10 @@ namespace mivoBex
                     int skippedStepsCount = 0;
 
                     // In this method the skipped-row tally is kept in sceanarioOutlinesFailed.
-                    XmlNodeList oNodeList1 = doc.SelectNodes("//*[@type='scenariooutline']//*[@type='row']");
-                    foreach (XmlNode oNode1 in oNodeList1)
+                    XmlNodeList rowNodes = doc.SelectNodes("//*[@type='scenariooutline']//*[@type='row']");
+                    foreach (XmlNode rowNode in rowNodes)
                     {
-                        if (oNode1.Name == "test" && oNode1.FirstChild.NextSibling.Name == "skippedTest")
+                        if (rowNode.Name == "test" && rowNode.FirstChild.NextSibling.Name == "skippedTest")
                         {
                             sceanarioOutlinesFailed = sceanarioOutlinesFailed + 1;
                         }
@@ -1467,23 +1466,23 @@ namespace mivoBex
                     {
                         if (oNode.Name == "test")
                         {
-                            if (oNode.Attributes["type"].Value.ToString() == "testcase")
+                            if (oNode.Attributes["type"].Value == "testcase")
                             {
                                 foreach (XmlNode node in oNode.ChildNodes)
                                 {
                                     if (node.Name == "prolog")
                                     {
-                                        startTime = DateTime.Parse(node.Attributes["time"].Value.ToString());
+                                        startTime = DateTime.Parse(node.Attributes["time"].Value);
                                     }
                                     if (node.Name == "epilog")
                                     {
-                                        endTime = DateTime.Parse(node.Attributes["time"].Value.ToString());
+                                        endTime = DateTime.Parse(node.Attributes["time"].Value);
                                     }
                                 }
                                 duration = endTime - startTime;
                                 durationInTimeFormat = Program.TimeFomatConverter(duration.ToString());
                             }
-                            if (oNode.Attributes["type"].Value.ToString() == "scenariooutline" && oNode.ChildNodes.Count > 0)
+                            if (oNode.Attributes["type"].Value == "scenariooutline" && oNode.ChildNodes.Count > 0)
                             {
                                 foreach (XmlNode node1 in oNode.ChildNodes)
                                 {
@@ -1491,7 +1490,7 @@ namespace mivoBex
                                     {
                                         foreach (XmlNode node2 in node1.ChildNodes)
                                         {
-                                            if (node2.Name == "test" && node2.Attributes["type"].Value.ToString() == "step" && node2.ChildNodes.Count > 0)
+                                            if (node2.Name == "test" && node2.Attributes["type"].Value == "step" && node2.ChildNodes.Count > 0)
                                             {
                                                 foreach (XmlNode node3 in node2.ChildNodes)
                                                 {
@@ -1499,7 +1498,7 @@ namespace mivoBex
                                                     {
                                                         if (node3.ChildNodes.Count > 0)
                                                         {
-                                                            if (node3.Attributes["type"].Value.ToString() == "ERROR" || node3.Attributes["type"].Value.ToString() == "FATAL")
+                                                            if (node3.Attributes["type"].Value == "ERROR" || node3.Attributes["type"].Value == "FATAL")
                                                             {
                                                                 faildStepsCount++;
                                                             }
@@ -1517,7 +1516,7 @@ namespace mivoBex
                                                 }
 
                                             }
-                                            if (node2.Name == "skippedTest" && node2.Attributes["type"].Value.ToString() == "step")
+                                            if (node2.Name == "skippedTest" && node2.Attributes["type"].Value == "step")
                                             {
                                                 skippedStepsCount++;
                                             }
@@ -1539,11 +1538,11 @@ namespace mivoBex
 
                         if (oNode.Name == "test")
                         {
-                            if (oNode.Attributes["type"].Value.ToString() == "scenariooutline")
+                            if (oNode.Attributes["type"].Value == "scenariooutline")
                             {
 
                                 string TestCaseString = oNode.FirstChild.InnerText;
-                                bool stwrite1 = false;
+                                bool stepRowsWritten = false;
                                 dtTestCaseDetails.Rows.Clear();
 
                                 string observation = "";
@@ -1561,7 +1560,7 @@ namespace mivoBex
                                             {
                                                 if (oNode3.Name == "test")
                                                 {
-                                                    if (oNode3.Attributes["type"].Value.ToString() == "step")
+                                                    if (oNode3.Attributes["type"].Value == "step")
                                                     {
                                                         if (oNode3.ChildNodes.Count > 0)
                                                         {
@@ -1613,7 +1612,7 @@ namespace mivoBex
                                                                 {
                                                                     if (oNode4.ChildNodes.Count > 0)
                                                                     {
-                                                                        if (oNode4.Attributes["type"].Value.ToString() == "ERROR" || oNode4.Attributes["type"].Value.ToString() == "FATAL")
+                                                                        if (oNode4.Attributes["type"].Value == "ERROR" || oNode4.Attributes["type"].Value == "FATAL")
                                                                         {
                                                                             statusOfScenario = "Failed";
                                                                             break;
@@ -1633,7 +1632,7 @@ namespace mivoBex
                                                                         {
                                                                             if (oNodeVer.Name == "scriptedVerificationResult")
                                                                             {
-                                                                                if (oNodeVer.Attributes["type"].Value.ToString() == "ERROR" || oNodeVer.Attributes["type"].Value.ToString() == "FAIL")
+                                                                                if (oNodeVer.Attributes["type"].Value == "ERROR" || oNodeVer.Attributes["type"].Value == "FAIL")
                                                                                 {
                                                                                     statusOfScenario = "Failed";
                                                                                     break;
@@ -1658,7 +1657,7 @@ namespace mivoBex
                                                         statusOfScenario = "Passed";
                                                         scenarioInputFile = "";
                                                         observation = "";
-                                                        stwrite1 = true;
+                                                        stepRowsWritten = true;
                                                     }
                                                 }
 
@@ -1693,7 +1692,7 @@ namespace mivoBex
                                                     }
                                                 }
 
-                                                else if (oNode3.Name == "skippedTest" && oNode3.Attributes["type"].Value.ToString() == "step")
+                                                else if (oNode3.Name == "skippedTest" && oNode3.Attributes["type"].Value == "step")
                                                 {
                                                     statusOfScenario = "Skipped";
                                                     startColumn = oNode3.FirstChild.InnerText;
@@ -1702,14 +1701,14 @@ namespace mivoBex
                                                     dtTestCaseDetails.Rows.Add("", startColumn, observation, statusOfScenario, "");
                                                     statusOfScenario = "Passed";
                                                     observation = "";
-                                                    stwrite1 = true;
+                                                    stepRowsWritten = true;
                                                 }
                                             }
                                         }
                                     }
 
                                 }
-                                if (stwrite1)
+                                if (stepRowsWritten)
                                 {
                                     if (dtTestCaseDetails.Rows.Count > 0)
                                     {
