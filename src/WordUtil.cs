@@ -99,7 +99,7 @@ namespace mivoBex
                 // nothing failed) until the next summary row is written. The status of a grouped
                 // step therefore covers every line folded into it.
                 string step_status = "Pass";
-                for (int i1=0;i1<dtSteps.Rows.Count;i1++)
+                for (int rowIndex=0;rowIndex<dtSteps.Rows.Count;rowIndex++)
                 {
 
                     int k = 0;
@@ -107,7 +107,7 @@ namespace mivoBex
                     // A char array splits on each single '|', not on "||". RemoveEmptyEntries
                     // drops the empty piece between the two bars. For example, "Given x || Log
                     // Message: y" gives "Given x " and " Log Message: y".
-                    string[] arrListStr = dtSteps.Rows[i1][1].ToString().Split(new char[] { '|', '|' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] arrListStr = dtSteps.Rows[rowIndex][1].ToString().Split(new char[] { '|', '|' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string line in arrListStr)
                     {
                         // The first piece is the step text itself. The pieces after it are log
@@ -124,23 +124,23 @@ namespace mivoBex
                             // Logs are keyed by j at the moment the line is read. The logs of When
                             // lines that are folded into a later Then group therefore end up under
                             // that group's step number.
-                            dtScinarioLogs.Rows.Add(dtSteps.Rows[i1][0].ToString(), j, line.Trim().Replace("Log Message:", "") + ". ","Message");
+                            dtScinarioLogs.Rows.Add(dtSteps.Rows[rowIndex][0].ToString(), j, line.Trim().Replace("Log Message:", "") + ". ","Message");
                         }
                         if (line.Trim().StartsWith("Log Event:"))
                         {
-                            dtScinarioLogs.Rows.Add(dtSteps.Rows[i1][0].ToString(), j, line.Trim().Replace("Log Event:", "") + ". ", "Event");
+                            dtScinarioLogs.Rows.Add(dtSteps.Rows[rowIndex][0].ToString(), j, line.Trim().Replace("Log Event:", "") + ". ", "Event");
                         }
                         else if (line.Trim().Contains("Log Error:"))
                         {
                             step_status = "Fail";
-                            dtScinarioLogs.Rows.Add(dtSteps.Rows[i1][0].ToString(), j, line.Trim().Replace("Log Error:", "") + ". ", "Error");
+                            dtScinarioLogs.Rows.Add(dtSteps.Rows[rowIndex][0].ToString(), j, line.Trim().Replace("Log Error:", "") + ". ", "Error");
                         }
                         else if (line.Trim().Contains("Log Warning:"))
                         {
                             // A warning makes the step a Warning unless it already failed.
                             if (step_status != "Fail")
                                 step_status = "Warning";
-                            dtScinarioLogs.Rows.Add(dtSteps.Rows[i1][0].ToString(), j, line.Trim().Replace("Log Warning:", "") + ". ", "Warning");
+                            dtScinarioLogs.Rows.Add(dtSteps.Rows[rowIndex][0].ToString(), j, line.Trim().Replace("Log Warning:", "") + ". ", "Warning");
                         }
                         else if (line.Trim().Contains("Log Picture:"))
                         {
@@ -158,18 +158,18 @@ namespace mivoBex
                     // When/And text collected before it becomes its description.
                     if (step.StartsWith("Then "))
                     {
-                        if (i1 < dtSteps.Rows.Count - 1)
+                        if (rowIndex < dtSteps.Rows.Count - 1)
                         {
                             // The next raw line is checked, not its trimmed first piece. A next
                             // line that starts with "Then " keeps the group open.
-                            if (dtSteps.Rows[i1 + 1][1].ToString().StartsWith("Then "))
+                            if (dtSteps.Rows[rowIndex + 1][1].ToString().StartsWith("Then "))
                             {
                                 sbGIvenAndThen.AppendLine(step);
                             }
                             else
                             {
                                 sbGIvenAndThen.AppendLine(step);
-                                dtSummary.Rows.Add(dtSteps.Rows[i1][0].ToString(), sbGiven.ToString(), sbGIvenAndThen.ToString(), "", dtSteps.Rows[i1]["Tags"], step_status, stepScreenshots.ToString(), j);
+                                dtSummary.Rows.Add(dtSteps.Rows[rowIndex][0].ToString(), sbGiven.ToString(), sbGIvenAndThen.ToString(), "", dtSteps.Rows[rowIndex]["Tags"], step_status, stepScreenshots.ToString(), j);
                                 step_status = "Pass";
                                 sbGiven = new StringBuilder();
                                 sbGIvenAndThen = new StringBuilder();
@@ -183,7 +183,7 @@ namespace mivoBex
                         else
                         {
                             sbGIvenAndThen.AppendLine(step);
-                            dtSummary.Rows.Add(dtSteps.Rows[i1][0].ToString(), sbGiven.ToString(), sbGIvenAndThen.ToString(), "", dtSteps.Rows[i1]["Tags"], step_status, stepScreenshots.ToString(), j);
+                            dtSummary.Rows.Add(dtSteps.Rows[rowIndex][0].ToString(), sbGiven.ToString(), sbGIvenAndThen.ToString(), "", dtSteps.Rows[rowIndex]["Tags"], step_status, stepScreenshots.ToString(), j);
                             step_status = "Pass";
                             sbGiven = new StringBuilder();
                             sbGIvenAndThen = new StringBuilder();
@@ -197,7 +197,7 @@ namespace mivoBex
                         // A Given line gets its own row at once, with empty expected text. Any
                         // When text collected before it stays in sbGiven and goes into the next
                         // Then group.
-                        dtSummary.Rows.Add(dtSteps.Rows[i1][0].ToString(), step, "", "", dtSteps.Rows[i1]["Tags"], step_status, stepScreenshots.ToString(), j);
+                        dtSummary.Rows.Add(dtSteps.Rows[rowIndex][0].ToString(), step, "", "", dtSteps.Rows[rowIndex]["Tags"], step_status, stepScreenshots.ToString(), j);
                         step_status = "Pass";
                         stepScreenshots = new StringBuilder();
                         i = 0;
@@ -222,9 +222,9 @@ namespace mivoBex
                     }
                     // When/And lines still gathered at a scenario's last line close there as a
                     // row of their own, so they do not carry into the next scenario.
-                    if (sbGiven.Length > 0 && (i1 == dtSteps.Rows.Count - 1 || dtSteps.Rows[i1 + 1][0].ToString() != dtSteps.Rows[i1][0].ToString()))
+                    if (sbGiven.Length > 0 && (rowIndex == dtSteps.Rows.Count - 1 || dtSteps.Rows[rowIndex + 1][0].ToString() != dtSteps.Rows[rowIndex][0].ToString()))
                     {
-                        dtSummary.Rows.Add(dtSteps.Rows[i1][0].ToString(), sbGiven.ToString(), "", "", dtSteps.Rows[i1]["Tags"], step_status, stepScreenshots.ToString(), j);
+                        dtSummary.Rows.Add(dtSteps.Rows[rowIndex][0].ToString(), sbGiven.ToString(), "", "", dtSteps.Rows[rowIndex]["Tags"], step_status, stepScreenshots.ToString(), j);
                         step_status = "Pass";
                         sbGiven = new StringBuilder();
                         stepScreenshots = new StringBuilder();
@@ -1284,16 +1284,16 @@ namespace mivoBex
         {
             foreach (DataRow row in table.Rows)
             {
-                string rowValue1 = GetScenarioOutline(row["Scenario Name"].ToString());
-                scenarioOutlines.Add(rowValue1);
+                string scenarioOutline = GetScenarioOutline(row["Scenario Name"].ToString());
+                scenarioOutlines.Add(scenarioOutline);
                 if (row["Status"].ToString().Equals("Fail", StringComparison.OrdinalIgnoreCase))
                 {
                     
-                    foreach (DataRow row1 in steps.Rows)
+                    foreach (DataRow stepRow in steps.Rows)
                     {
-                        if (row1["Step Status"].ToString() == "Fail")
+                        if (stepRow["Step Status"].ToString() == "Fail")
                         {
-                            string step = row1["GWT Step"].ToString();
+                            string step = stepRow["GWT Step"].ToString();
                             failedReasons.Add(step);
                         }
                     }
@@ -1381,12 +1381,12 @@ namespace mivoBex
                         // Collects this scenario's step lines marked Fail in the steps table and
                         // joins them with ", ".
                         List<string> rowValues = new List<string>();
-                        foreach (DataRow row1 in steps.Rows)
+                        foreach (DataRow stepRow in steps.Rows)
                         {
                             //prepre the failed reasons in comma seperated format
-                            if (row1["Scenario Number"].ToString() == row["Scenario Number"].ToString() && row1["Step Status"].ToString() == "Fail")
+                            if (stepRow["Scenario Number"].ToString() == row["Scenario Number"].ToString() && stepRow["Step Status"].ToString() == "Fail")
                             {
-                                string step = row1["GWT Step"].ToString();
+                                string step = stepRow["GWT Step"].ToString();
                                 rowValues.Add(step);
                             }
                         }
