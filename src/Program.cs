@@ -3795,9 +3795,8 @@ namespace mivoBex
                 k = k + 1;
                 var passpercentage = dtReports.Rows[i]["passpercentage"].ToString();
                 var failpercentage = dtReports.Rows[i]["failpercentage"].ToString();
-                string s = dtReports.Rows[i]["total"].ToString();
-                string s1 = dtReports.Rows[i]["passed"].ToString();
-                string s2 = dtReports.Rows[i]["failed"].ToString();
+                string passed = dtReports.Rows[i]["passed"].ToString();
+                string failed = dtReports.Rows[i]["failed"].ToString();
                 tableContent.AppendLine("<tr>");
                 tableContent.AppendLine("<td style='padding: 5px;border: solid 1px #FFFFFF;'>" + k + "</td>");
                 tableContent.AppendLine("<td style='padding: 5px;border: solid 1px #FFFFFF;font-weight: normal;'>" + dtReports.Rows[i]["portal"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "</td>");
@@ -3810,13 +3809,13 @@ namespace mivoBex
                 tableContent.AppendLine("<td style='padding: 5px;border: solid 1px #FFFFFF;'>");
                 tableContent.AppendLine("<table class=\"timelineview\" cellpadding=\"0\" cellspacing=\"0\">");
                 tableContent.AppendLine("<tr>");
-                if (s1 != "0")
+                if (passed != "0")
                 {
-                    tableContent.AppendLine("<td><a style=\"width: " + (Convert.ToInt32(passpercentage) * 2) + "px;text-decoration: none;display: block;line-height: 1px;background-color: #90ED7B;height: 20px;\" title=\"" + s1 + " succeeded\"/></td>");
+                    tableContent.AppendLine("<td><a style=\"width: " + (Convert.ToInt32(passpercentage) * 2) + "px;text-decoration: none;display: block;line-height: 1px;background-color: #90ED7B;height: 20px;\" title=\"" + passed + " succeeded\"/></td>");
                 }
-                if (s2 != "0")
+                if (failed != "0")
                 {
-                    tableContent.AppendLine("<td><a style=\"width: " + (Convert.ToInt32(failpercentage) * 2) + "px;text-decoration: none;display: block;line-height: 1px;background-color: #ED5F5F;height: 20px;\" title=\"" + s2 + " failed\" href=\"#error_summary\"/></td>");
+                    tableContent.AppendLine("<td><a style=\"width: " + (Convert.ToInt32(failpercentage) * 2) + "px;text-decoration: none;display: block;line-height: 1px;background-color: #ED5F5F;height: 20px;\" title=\"" + failed + " failed\" href=\"#error_summary\"/></td>");
                 }
                 tableContent.AppendLine("</tr>");
                 tableContent.AppendLine("</table>");
